@@ -4,7 +4,6 @@ using Game.Backend.DataModels;
 using GameSparks.Api.Requests;
 using GameSparks.Api.Responses;
 using UnityEngine;
-using Modals = Standards.UI.Modals;
 
 /// <summary>
 /// Screen for choosing one of four forge boosters (0 to 3) and paying for it; the clicked index

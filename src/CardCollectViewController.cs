@@ -3,10 +3,10 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using com.zaltelio.standards;
+using Game.Backend.DataModels;
 using GameSparks.Api.Requests;
 using GameSparks.Api.Responses;
 using UnityEngine;
-using Modals = Standards.UI.Modals;
 
 /// <summary>
 /// Reveals the cards from a finished forge, handles finishing a forge early for diamonds, and plays

@@ -1,7 +1,7 @@
 using System.Linq;
 using System;
-using Game.Backend.DataModels.DeckData;
-using Game.Backend.DataModels.MetaData;
+using static Game.Backend.DataModels.DeckData;
+using static Game.Backend.DataModels.MetaData;
 using Currency = Game.Backend.DataModels.MetaData.Currency;
 
 [Serializable]
@@ -53,7 +53,7 @@ public class CardData
         }
     }
 
-    public Currency Reward { get { return LocalGameData.MetaData.BreakCardsMetadata[Rank].Reward; } }
+    public Game.Backend.DataModels.MetaData.Currency Reward { get { return LocalGameData.MetaData.BreakCardsMetadata[Rank].Reward; } }
 
     /// <summary>
     /// Counts every copy of this card in the player's full collection.

@@ -1,5 +1,4 @@
 using UnityEngine;
-using king;
 
 public class CardEffectDescription : MonoBehaviour {
 

@@ -4,7 +4,6 @@ using com.zaltelio.standards;
 using GameSparks.Api.Requests;
 using GameSparks.Api.Responses;
 using UnityEngine;
-using Modals = Standards.UI.Modals;
 
 /// <summary>
 /// Lists cards held more than four times and lets the player upgrade them for gold or diamonds.

@@ -1,8 +1,8 @@
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using Game.Backend.DataModels.AchievementsData;
-using Game.Backend.DataModels.GeneralData;
+using static Game.Backend.DataModels.AchievementsData;
+using static Game.Backend.DataModels.GeneralData;
 using UnityEngine;
 
 /// <summary>

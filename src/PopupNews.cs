@@ -1,4 +1,4 @@
-using Game.Backend.DataModels.MetaData;
+using static Game.Backend.DataModels.MetaData;
 using UnityEngine;
 
 public class PopupNews : MonoBehaviour, IClosable

@@ -1,8 +1,8 @@
 using System.Collections;
 using System.Linq;
 using com.zaltelio.standards;
-using Game.Backend.DataModels.AchievementsData;
-using Game.Backend.DataModels.GeneralData;
+using static Game.Backend.DataModels.AchievementsData;
+using static Game.Backend.DataModels.GeneralData;
 using UnityEngine;
 
 public class PopupQuests : MonoBehaviour, IClosable

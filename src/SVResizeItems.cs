@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using UnityEngine.UI;
 
 /// <summary>
 /// Sizes the grid cells and every grid item to fit the scroll view, either by columns across its

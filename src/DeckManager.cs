@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Hand and deck of a match.
+/// </summary>
+public class DeckManager : MonoBehaviour
+{
+}

@@ -1,0 +1,11 @@
+namespace Game.Backend.DataModels.CharacterData
+{
+    /// <summary>
+    /// Whether a card hits or heals its targets.
+    /// </summary>
+    public enum AttackType
+    {
+        HIT,
+        HEAL
+    }
+}

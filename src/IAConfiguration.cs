@@ -1,0 +1,10 @@
+using System;
+
+/// <summary>
+/// One computer opponent configuration.
+/// </summary>
+[Serializable]
+public class IAConfiguration
+{
+    public Faction faction;
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// A popup that can be closed.
+/// </summary>
+public interface IClosable
+{
+    void ClosePopup();
+}

@@ -1,0 +1,10 @@
+/// <summary>
+/// Mood of the tutorial king portrait.
+/// </summary>
+public enum King
+{
+    Default,
+    Happy,
+    Sad,
+    Surprised
+}

@@ -1,0 +1,91 @@
+// Stand-in for Unity's SceneManager (UnityEngine.SceneManagement): loads scenes with the builders registered in EngineHost.
+using System;
+using System.Collections.Generic;
+using UnityEngine.Events;
+
+namespace UnityEngine.SceneManagement;
+
+/// <summary>
+/// Scene loading. LoadScene is processed at the start of the next frame: a single load destroys every live root not
+/// kept with DontDestroyOnLoad, runs the scene's builder (Awake/OnEnable deferred until it returns), then raises
+/// sceneLoaded; the new objects get Start in that same frame.
+/// </summary>
+public static class SceneManager
+{
+    static readonly Dictionary<string, Action> sBuilders = new Dictionary<string, Action>();
+    static readonly List<string> sOrder = new List<string>();
+    static readonly List<(string name, LoadSceneMode mode)> sPending = new List<(string, LoadSceneMode)>();
+    static readonly List<Scene> sLoaded = new List<Scene>();
+    static Scene sActive;
+    static int sHandles;
+
+    public static event UnityAction<Scene, LoadSceneMode> sceneLoaded;
+    public static event UnityAction<Scene> sceneUnloaded;
+
+    public static Scene GetActiveScene() => sActive;
+
+    public static Scene GetSceneByName(string name) => sLoaded.Find(s => s.name == name);
+
+    public static void LoadScene(string sceneName) => LoadScene(sceneName, LoadSceneMode.Single);
+
+    public static void LoadScene(string sceneName, LoadSceneMode mode) => sPending.Add((sceneName, mode));
+
+    public static void LoadScene(int sceneBuildIndex) => LoadScene(sceneBuildIndex < sOrder.Count ? sOrder[sceneBuildIndex] : "#" + sceneBuildIndex);
+
+    // The build index of a scene is the order its builder was registered in.
+    internal static void Register(string name, Action build)
+    {
+        if (!sOrder.Contains(name))
+        {
+            sOrder.Add(name);
+        }
+        sBuilders[name] = build;
+    }
+
+    internal static bool IsLoaded(Scene scene) => sLoaded.Contains(scene);
+
+    internal static void ProcessPending()
+    {
+        var pending = sPending.ToArray();
+        sPending.Clear();
+        foreach (var (name, mode) in pending)
+        {
+            if (mode == LoadSceneMode.Single)
+            {
+                EngineHost.DestroySceneObjects();
+                Scene[] unloaded = sLoaded.ToArray();
+                sLoaded.Clear();
+                Array.ForEach(unloaded, s => EngineHost.Guard(() => sceneUnloaded?.Invoke(s)));
+            }
+            var scene = new Scene(name, ++sHandles, sOrder.IndexOf(name));
+            sLoaded.Add(scene);
+            if (mode == LoadSceneMode.Single)
+            {
+                sActive = scene;
+            }
+            EngineHost.Defer(() =>
+            {
+                if (sBuilders.TryGetValue(name, out Action build))
+                {
+                    build();
+                }
+                else
+                {
+                    Debug.LogWarning("Scene '" + name + "' has no builder registered; loaded an empty scene");
+                }
+            });
+            EngineHost.Guard(() => sceneLoaded?.Invoke(scene, mode));
+        }
+    }
+
+    internal static void Clear()
+    {
+        sBuilders.Clear();
+        sOrder.Clear();
+        sPending.Clear();
+        sLoaded.Clear();
+        sActive = default;
+        sceneLoaded = null;
+        sceneUnloaded = null;
+    }
+}

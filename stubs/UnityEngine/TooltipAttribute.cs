@@ -1,0 +1,16 @@
+// Stand-in for Unity's TooltipAttribute (UnityEngine): inspector tooltip; no effect here.
+using System;
+
+namespace UnityEngine;
+
+/// <summary>Inspector tooltip; no effect here.</summary>
+[AttributeUsage(AttributeTargets.Field)]
+public sealed class TooltipAttribute : Attribute
+{
+    public readonly string tooltip;
+
+    public TooltipAttribute(string tooltip)
+    {
+        this.tooltip = tooltip;
+    }
+}
