@@ -1,4 +1,7 @@
 using System;
+using System.Collections.Generic;
+using Facebook.Unity;
+using GameSparks.Api.Requests;
 using UnityEngine;
 
 /// <summary>
@@ -11,7 +14,26 @@ public class GameSparksConnectionHandler : MonoBehaviour
     /// </summary>
     public event Action OnFacebookConnected;
 
+    /// <summary>
+    /// Logs in to Facebook, then connects the backend account with the Facebook token.
+    /// </summary>
     public void ConnectWithFacebook()
     {
+        FB.LogInWithReadPermissions(new List<string> { "public_profile" }, OnFacebookLogin);
+    }
+
+    private void OnFacebookLogin(ILoginResult result)
+    {
+        new FacebookConnectRequest().SetAccessToken(result.AccessToken.TokenString).Send((response) =>
+        {
+            if (!response.HasErrors)
+            {
+                LocalGameData.GeneralData.SetFBUserID(result.AccessToken.UserId);
+                if (OnFacebookConnected != null)
+                {
+                    OnFacebookConnected();
+                }
+            }
+        });
     }
 }

@@ -54,6 +54,7 @@ public static class LocalSaveData
         public static string ChosenLanguage
         {
             get { return PlayerPrefs.GetString("ChosenLanguage", "English"); }
+            set { PlayerPrefs.SetString("ChosenLanguage", value); }
         }
 
         public static float MusicVolume
