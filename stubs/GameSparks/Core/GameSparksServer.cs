@@ -383,9 +383,9 @@ namespace GameSparks.Core
                 throw new Refusal("forgeIndex", "NOT_FORGING");
             }
             // The rush price is forgeRushHourPrice diamonds for every hour left, a started hour counting whole.
-            double hours = (FinishTime(forge) - DateTime.UtcNow).TotalHours;
+            double hours = Math.Ceiling((FinishTime(forge) - DateTime.UtcNow).TotalHours);
             double perHour = Metadata().GetDouble("forgeRushHourPrice") ?? 0;
-            Pay(0, hours > 0 ? (long)Math.Ceiling(hours * perHour) : 0, 0);
+            Pay(0, hours > 0 ? (long)(hours * perHour) : 0, 0);
             forge.BaseData["canCollect"] = true;
             return Script("balance", Section("balance"), "blacksmith", Section("blacksmith"));
         }
