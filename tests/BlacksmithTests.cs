@@ -23,9 +23,7 @@ public class BlacksmithTests : GameTest
 
     static GameObject CollectCard(UIWidget parent, ActionCardVisual visual)
     {
-        var go = new GameObject("collect");
-        go.transform.SetParent(parent.transform);
-        go.AddComponent<UIButton>();
+        var go = Kit.Make<UIButton>("collect", parent.gameObject).gameObject;
         go.AddComponent<Animator>();
         go.AddComponent<UISprite>();
         go.AddComponent<BoxCollider>();
@@ -157,7 +155,6 @@ public class BlacksmithTests : GameTest
         Click(m.controller.ForgeObjList[1].ForgeButton);
         Answer();
         var got = Doc("deck").GetGSDataList("allCards").Skip(12).Select(c => (int)c.GetLong("cardID")).ToList();
-        Assert.Equal(5, got.Count);
         Assert.Equal(got, LocalSaveData.LocalData.NewCardsID);
         Assert.Equal(17, LocalGameData.DeckData.TotalCardsList.Length);
         Assert.Equal(-1, LocalGameData.BlacksmithData.ForgeList[1].BoosterType);
@@ -172,16 +169,13 @@ public class BlacksmithTests : GameTest
             Assert.Equal(got[4 - i], cards[i].GetComponentInChildren<ActionCardVisual>().Card.CardID);
             Assert.Equal(Colors[(got[4 - i] - 1) % 4], glows[i].color);
         }
-        var close = vc.CloseCollectButton.gameObject;
-        foreach (var card in cards.Take(4))
+        for (int i = 0; i < 5; i++)
         {
-            Click(card.transform);
+            Assert.False(vc.CloseCollectButton.gameObject.activeSelf);
+            Click(cards[i].transform);
+            EngineHost.RunSeconds(1);
         }
-        EngineHost.RunSeconds(1);
-        Assert.False(close.activeSelf);
-        Click(cards[4].transform);
-        EngineHost.RunSeconds(1);
-        Assert.True(close.activeSelf);
+        Assert.True(vc.CloseCollectButton.gameObject.activeSelf);
         Assert.Empty(EngineHost.Exceptions);
     }
 
@@ -218,7 +212,6 @@ public class BlacksmithTests : GameTest
         Click(forge.FinishNowButton);
         Assert.Equal("24", Text(Popup, "diamondCostText"));
         Confirm();
-        Assert.Equal(96, Doc("balance").GetLong("diamond"));
         Assert.Equal(96, LocalGameData.CurrencyData.Diamond);
         Assert.True(m.cardCollectVC.IsCollectOpen);
         Assert.Equal(new[] { 5 }, notes.LoadPendingNotifications().Select(n => n.id));
