@@ -1,12 +1,34 @@
 using UnityEngine;
 
 /// <summary>
-/// Match hero view.
+/// Match hero view, beside its HeroModel.
 /// </summary>
 public class HeroController : MonoBehaviour
 {
+    #region Variables
+
+    [SerializeField] private Animator animator;
+
+    #endregion
+
+    #region Public Methods
+
+    /// <summary>
+    /// Puts the hero at that slot of its side of the board.
+    /// </summary>
     public void SetHeroToSlot(int slot, bool isHuman)
     {
+        HeroModel model = GetComponent<HeroModel>();
+
+        foreach (HeroSlot heroSlot in FindObjectsOfType<HeroSlot>())
+        {
+            if (heroSlot.isHuman == isHuman && heroSlot.slotID == slot)
+            {
+                model.slot = heroSlot;
+                heroSlot.hero = model;
+                transform.position = heroSlot.transform.position;
+            }
+        }
     }
 
     /// <summary>
@@ -14,5 +36,8 @@ public class HeroController : MonoBehaviour
     /// </summary>
     public void HeroAppearence()
     {
+        animator.Play("Appearence");
     }
+
+    #endregion
 }

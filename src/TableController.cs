@@ -28,14 +28,36 @@ public class TableController : MonoBehaviour
 
     #endregion
 
+    #region Public Methods
+
     /// <summary>
     /// Seats a player; tableSlot -1 means the first free seat.
     /// </summary>
     public void AddPlayer(GuildPlayer player, int tableSlot)
     {
+        if (tableSlot == -1)
+        {
+            tableSlot = t1Player == null ? 0 : 1;
+        }
+
+        if (tableSlot == 0)
+        {
+            t1Player = player;
+        }
+        else
+        {
+            t2Player = player;
+        }
     }
 
+    /// <summary>
+    /// Empties both seats.
+    /// </summary>
     public void CancelMatch()
     {
+        t1Player = null;
+        t2Player = null;
     }
+
+    #endregion
 }
