@@ -90,7 +90,7 @@ namespace Game.Backend.DataModels
         {
             for (Int32 i = 0; i < TotalCardsList.Length; i++)
             {
-                if (Array.IndexOf(Decks[deck].cardsIndex, i) != -1)
+                if (Array.IndexOf(Decks[deck].cardsIndex, i) == -1)
                 {
                     yield return i;
                 }
