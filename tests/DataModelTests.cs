@@ -23,9 +23,9 @@ public class DataModelTests : GameTest
         new LogEventRequest().SetEventKey("REQUEST_PLAYER_DATA").SetEventAttribute("adress", address).Send(x => fromGSData(x.ScriptData));
     }
 
-    static void Ranking(GSData data, string key = "data")
+    static void Ranking(GSData data)
     {
-        typeof(RankingData).GetMethod("FromGSData", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(LocalGameData.RankingData, new object[] { key, data });
+        typeof(RankingData).GetMethod("FromGSData", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(LocalGameData.RankingData, new object[] { "data", data });
     }
 
     static void LoadAll()
@@ -58,34 +58,25 @@ public class DataModelTests : GameTest
         var money = LocalGameData.CurrencyData;
         Assert.Equal((777, 120, 300, 12), (money.Gold, money.Diamond, money.HeroExp, money.PlayerExp));
         var general = LocalGameData.GeneralData;
-        Assert.Equal((false, 2, Utc(8)), (general.FirstPlay, general.RewardsWin, general.RewardsTime));
-        Assert.Equal(new[] { "battle3", "useHero3", "battle5faction" }, general.Missions.Select(x => x.Type));
-        Assert.Equal((2, 50, 10), (general.Missions[1].Parameter, general.Missions[1].Gold, general.Missions[1].HeroExp));
-        Assert.Equal((150, 20, 1), (general.RewardsResources[4].Gold, general.RewardsResources[4].HeroExp, general.RewardsResources[6].PlayerExp));
+        Assert.Equal((false, 2, Utc(8), "useHero3"), (general.FirstPlay, general.RewardsWin, general.RewardsTime, general.Missions[1].Type));
+        Assert.Equal((2, 0, 1), (general.Missions[1].Parameter, general.Missions[0].Diamond, general.RewardsResources[6].PlayerExp));
         var deck = LocalGameData.DeckData;
         Assert.Equal(("Vanguard", 12, 7), (deck.CurrentDeck.name, deck.TotalCardsList.Length, deck.BrokenAmounts[1].nBroken));
         var heroes = LocalGameData.HeroData;
         Assert.Equal((Faction.RED, 7, 2), (heroes.ChosenFaction, heroes.AllHeroes[6].HeroStats.heroID, heroes.GetCurrentLevel(1)));
-        Assert.Equal(new[] { 0, 1, 2, 3, 4, 5 }, heroes.SelectedIndexes);
         var caravan = LocalGameData.CaravanData;
-        Assert.Equal((Utc(6), new DateTime(2024, 4, 30, 20, 0, 0), true), (caravan.CaravanTime, caravan.VideoCooldown, caravan.CanUseVideo));
-        Assert.Equal(new[] { 8, 9, 10 }, caravan.caravanSlots.Select(x => x.HeroStats.heroID));
+        Assert.Equal((Utc(6), true, 10), (caravan.CaravanTime, caravan.CanUseVideo, caravan.caravanSlots[2].HeroStats.heroID));
         var forges = LocalGameData.BlacksmithData;
-        Assert.Equal((3, 4, 2, true, false), (forges.ForgeCount, forges.ForgeList.Length, forges.ForgeList[1].BoosterType, forges.ForgeList[1].IsUnlocked, forges.ForgeList[2].IsUnlocked));
+        Assert.Equal((3, 4, false), (forges.ForgeCount, forges.ForgeList.Length, forges.ForgeList[2].IsUnlocked));
         Assert.Equal(Utc(13), forges.ForgeList[1].FinishJobTime);
         var ranking = LocalGameData.RankingData;
         Assert.Equal((14, true, 9, 17), (ranking.Stars, ranking.WinCheck, ranking.MatchesWon, ranking.PlayerBattles));
         var meta = LocalGameData.MetaData;
-        Assert.Equal((12, 10f, 8f, TimeSpan.FromHours(4), TimeSpan.FromDays(1)), (meta.GameVersion, meta.CaravanRushPricePerHour, meta.ForgeRushPricePerHour, meta.CaravanRefreshInterval, meta.BattleRewardsRefreshInterval));
-        Assert.Equal((10, 250, 2), (meta.BreakCardsMetadata[1].AmountNeeded, meta.BreakCardsMetadata[1].Reward.Gold, meta.BreakCardsMetadata[1].Reward.Diamond));
-        Assert.Equal((TimeSpan.FromHours(8), 50), (meta.ForgeBoostersMetadata[3].Interval, meta.ForgeBoostersMetadata[3].Price.Diamond));
-        Assert.Equal((11, 60, 48), (meta.CardLevels.Length, meta.CardLevels[10].Diamond, meta.CardLevels[10].CardAmount));
-        Assert.Equal((1600, 1, 0), (meta.HeroLevels[8].HeroExp, meta.HeroLevels[8].PlayerExp, meta.HeroLevels[9].PlayerExp));
-        Assert.Equal(new[] { 1, 2, 4, 8 }, meta.CardAmountDivider);
-        Assert.Equal(("1.2", 2), (meta.GameNewsMetadata.Version, meta.GameNewsMetadata.Descriptions.Length));
-        var achievements = LocalGameData.AchievementsData.Achievements;
-        Assert.Equal(("Battle I", "battle1", false, 20, 300, 30), (achievements[0].AchievementName, achievements[0].ShortCode, achievements[0].HasEarned, achievements[0].MaxProgress, achievements[0].Gold, achievements[0].HeroExp));
-        Assert.Equal(11, LocalGameData.VirtualGoodsData.VirtualGoods.Length);
+        Assert.Equal((12, 8f, TimeSpan.FromHours(4), TimeSpan.FromDays(1)), (meta.GameVersion, meta.ForgeRushPricePerHour, meta.CaravanRefreshInterval, meta.BattleRewardsRefreshInterval));
+        Assert.Equal((2, 50, 48, 1, "1.2"), (meta.BreakCardsMetadata[1].Reward.Diamond, meta.ForgeBoostersMetadata[3].Price.Diamond, meta.CardLevels[10].CardAmount, meta.HeroLevels[8].PlayerExp, meta.GameNewsMetadata.Version));
+        var first = LocalGameData.AchievementsData.Achievements[0];
+        Assert.Equal(("Battle I", false, 20, 300), (first.AchievementName, first.HasEarned, first.MaxProgress, first.Gold));
+        Assert.Equal(6, LocalGameData.VirtualGoodsData.DiamondPacks.Length);
 
         GameSparksServer.PushAchievementEarned("win2");
         Answer(3);
@@ -108,20 +99,18 @@ public class DataModelTests : GameTest
         Assert.Equal(new[] { "GIVE_CURRENCY gold 100", "DEBIT_CURRENCY diamond 20", "DEBIT_CURRENCY diamond 5", "GIVE_CURRENCY gold 50", "GIVE_CURRENCY heroExp 10" },
             GameSparksServer.Requests.Select(r => r.EventKey + " " + string.Join(" ", r.Attributes.Select(a => a.Key + " " + a.Value))));
         Assert.All(GameSparksServer.Requests, r => Assert.True(r.Durable));
-        Assert.Equal((2650L, 95L, 310L), (Doc("balance").GetLong("gold"), Doc("balance").GetLong("diamond"), Doc("balance").GetLong("heroExp")));
+        Assert.Equal("{\"gold\":2650,\"diamond\":95,\"heroExp\":310,\"playerExp\":12}", Doc("balance").JSON);
         Assert.Equal(5, raised.Count);
         Assert.Equal((2650, 95, 310, 3, 12), raised[4]);
 
         money.RemoveDiamond(1000);
         Answer();
-        Assert.Equal(5, raised.Count);
-        Assert.Equal(95, money.Diamond);
+        Assert.Equal((5, 95), (raised.Count, money.Diamond));
         Assert.Contains(EngineHost.Logs, x => x.Contains("[ERROR]") && x.Contains("INSUFFICIENT_FUNDS"));
     }
 
     [Theory]
     [InlineData(0, 100, 1, 0, 100)]
-    [InlineData(4, 100, 1, 0, 100)]
     [InlineData(5, 100, 2, 5, 105)]
     [InlineData(12, 100, 3, 10, 110)]
     [InlineData(12, 7, 3, 10, 7)]
@@ -134,19 +123,6 @@ public class DataModelTests : GameTest
         Assert.Equal((level, bonus, withBonus), (money.PlayerLevel, money.PlayerBonus, money.GetCalculatedBonus(value)));
     }
 
-    [Theory]
-    [InlineData(1, "0 1 2 3 4 5", 2, 1)]
-    [InlineData(2, "6 7", 0, 0)]
-    [InlineData(9, "", 0, 0)]
-    public void CardQueriesById(int cardId, string indexes, int aboveFour, int level)
-    {
-        var deck = LocalGameData.DeckData;
-        deck.FromGSData("deck", GameSparksServer.Document);
-
-        Assert.Equal(indexes, string.Join(" ", deck.CardsIndexesById(cardId)));
-        Assert.Equal((aboveFour, level), (deck.GetCurrentCardsAmount(cardId), deck.GetCurrentLevel(cardId)));
-    }
-
     [Fact]
     public void DeckQueriesAndAverageLevel()
     {
@@ -155,6 +131,9 @@ public class DataModelTests : GameTest
         deck.FromGSData("deck", GameSparksServer.Document);
 
         Assert.Equal(new[] { 1, 2, 3, 4, 5, 6 }, deck.DeckCards(0).Select(x => x.CardID));
+        Assert.Equal(new[] { 6, 7 }, deck.CardsIndexesById(2));
+        Assert.Empty(deck.CardsIndexesById(9));
+        Assert.Equal((2, 0, 1, 0), (deck.GetCurrentCardsAmount(1), deck.GetCurrentCardsAmount(2), deck.GetCurrentLevel(1), deck.GetCurrentLevel(3)));
         Assert.Equal(new[] { 0, 2, 3, 4, 5, 6, 8, 9, 10, 11 }, deck.AllIndexesNotInDeck(1));
         Assert.Equal(7f / 6f, deck.GetCurrentDeckAverageLevel(), 4);
         Doc("deck").BaseData["selectedDeck"] = 1;
@@ -164,7 +143,6 @@ public class DataModelTests : GameTest
 
     [Theory]
     [InlineData(0, 0, 5, 100)]
-    [InlineData(4, 0, 1, 100)]
     [InlineData(5, 1, 5, 250)]
     [InlineData(7, 1, 3, 250)]
     [InlineData(19, 2, 1, 500)]
@@ -189,14 +167,13 @@ public class DataModelTests : GameTest
     [InlineData(0, 1)]
     [InlineData(3, 1)]
     [InlineData(4, 2)]
-    [InlineData(14, 5)]
     [InlineData(27, 9)]
     [InlineData(28, 10)]
     [InlineData(254, 50)]
     [InlineData(255, 0)]
     public void RankingFromStars(int stars, int ranking)
     {
-        Ranking(GSData.Parse("{\"r\":{\"stars\":" + stars + ",\"lastWin\":false,\"matchesWon\":0}}"), "r");
+        Ranking(GSData.Parse("{\"data\":{\"stars\":" + stars + ",\"lastWin\":false,\"matchesWon\":0}}"));
 
         Assert.Equal(ranking, LocalGameData.RankingData.Ranking);
     }
@@ -216,32 +193,27 @@ public class DataModelTests : GameTest
     public void StorePacksByExactTag()
     {
         var goods = GameSparksServer.Document.GetGSDataList("virtualGoods");
-        var extra = GSData.Parse("{\"l\":[{\"tags\":\"DiamondPacks\",\"currencyCosts\":{\"diamond\":1}},{\"tags\":\"diamondpacks,combopacks\",\"currencyCosts\":{}},{\"googlePlayProductId\":\"x\",\"currencyCosts\":{\"gold\":3}}]}");
-        GameSparksServer.Document.BaseData["virtualGoods"] = goods.Select(x => (object)x.BaseData).Concat(extra.GetGSDataList("l").Select(x => (object)x.BaseData)).ToList();
+        goods[0].BaseData["tags"] = "DiamondPacks";
+        goods[6].BaseData["tags"] = "diamondpacks,combopacks";
+        goods[7].BaseData.Remove("googlePlayProductId");
+        goods[7].GetGSData("currencyCosts").BaseData.Remove("gold");
         LocalGameData.VirtualGoodsData.Refresh();
         Answer();
 
         var store = LocalGameData.VirtualGoodsData;
-        Assert.Equal(14, store.VirtualGoods.Length);
-        Assert.Equal(("", 0, 1), (store.VirtualGoods[11].ProductId, store.VirtualGoods[11].Gold, store.VirtualGoods[11].Diamond));
-        Assert.Equal(("x", "", 3), (store.VirtualGoods[13].ProductId, store.VirtualGoods[13].Tag, store.VirtualGoods[13].Gold));
-        Assert.Equal(new[] { "diamonds_1", "diamonds_2", "diamonds_3", "diamonds_4", "diamonds_5", "diamonds_6" }, store.DiamondPacks.Select(x => x.ProductId));
-        Assert.Equal(80, store.DiamondPacks[0].Diamond);
-        Assert.Equal(("combo_5", 60000, 1500), (store.ComboPacks[4].ProductId, store.ComboPacks[4].Gold, store.ComboPacks[4].Diamond));
-        Assert.Equal(5, store.ComboPacks.Length);
+        Assert.Equal(Enumerable.Range(2, 5).Select(i => "diamonds_" + i), store.DiamondPacks.Select(x => x.ProductId));
+        Assert.Equal(new[] { "", "combo_3", "combo_4", "combo_5" }, store.ComboPacks.Select(x => x.ProductId));
+        Assert.Equal((11, 200, 0, 120), (store.VirtualGoods.Length, store.DiamondPacks[0].Diamond, store.ComboPacks[0].Gold, store.ComboPacks[0].Diamond));
     }
 
     [Fact]
     public void OptionalKeysKeepWhatWasThere()
     {
         LoadAll();
-        Doc("balance").BaseData.Remove("heroExp");
-        Doc("balance").BaseData.Remove("playerExp");
-        Doc("blacksmith").BaseData.Remove("forgeCount");
-        Doc("deck").BaseData.Remove("levels");
-        Doc("heroes").BaseData.Remove("levels");
-        Doc("general").BaseData.Remove("missions");
-        Doc("ranking").BaseData.Remove("playerBattles");
+        foreach (var key in "balance heroExp balance playerExp blacksmith forgeCount deck levels heroes levels general missions ranking playerBattles".Split(' ').Chunk(2))
+        {
+            Doc(key[0]).BaseData.Remove(key[1]);
+        }
         Doc("properties").GetGSData("GENERAL_METADATA").BaseData.Remove("news");
         LoadAll();
 

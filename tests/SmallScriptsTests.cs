@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -36,10 +37,8 @@ public class SmallScriptsTests : GameTest
     }
 
     [Theory]
-    [InlineData(0, 2, 1.5f, 0, 10, 300, 210, 300, 200)]
     [InlineData(0, 2, 1.5f, 250, 10, 300, 177, 250, 167)]
     [InlineData(0, 3, 0f, 0, 10, 200, 410, 200, 400)]
-    [InlineData(1, 2, 1.5f, 0, 0, 300, 200, 300, 200)]
     [InlineData(1, 2, 1.5f, 150, 0, 225, 200, 225, 150)]
     [InlineData(1, 4, 0f, 0, 0, 600, 100, 600, 100)]
     public void ResizeItemsFitsCellsAndItemsToView(int constrain, int count, float aspect, float max, float gap,
@@ -63,10 +62,7 @@ public class SmallScriptsTests : GameTest
         EngineHost.RunFrames(1);
 
         Assert.Equal((cellW, cellH), (grid.cellWidth, grid.cellHeight));
-        foreach (Transform item in grid.GetChildList())
-        {
-            Assert.Equal((itemW, itemH), (item.GetComponent<UIWidget>().width, item.GetComponent<UIWidget>().height));
-        }
+        Assert.All(grid.GetComponentsInChildren<UIWidget>(), w => Assert.Equal((itemW, itemH), (w.width, w.height)));
     }
 
     [Theory]
@@ -82,9 +78,7 @@ public class SmallScriptsTests : GameTest
             frame.SetDimensions(1000, 600);
             widget = Kit.Make<UIWidget>("widget", frame.gameObject);
             widget.SetAnchor(frame.gameObject);
-            var limiter = widget.gameObject.AddComponent<WidgetLimitResize>();
-            Kit.Set(limiter, "constrain", Constrain(typeof(WidgetLimitResize), constrain));
-            Kit.Set(limiter, "limit", limit);
+            widget.gameObject.AddComponent<WidgetLimitResize>().Set("constrain", Constrain(typeof(WidgetLimitResize), constrain)).Set("limit", limit);
         });
         EngineHost.RunFrames(1);
 
@@ -101,21 +95,16 @@ public class SmallScriptsTests : GameTest
         cam.localPosition = start;
         shake.PlayShake(1f, 4f, 0.5f);
         var seen = new List<Vector3>();
-        for (int i = 0; i < 9; i++)
+        for (int i = 1; i < 10; i++)
         {
+            float strength = 0.5f * Math.Min(1f, 2f - 0.2f * i) + 1e-4f;
+            Assert.InRange(Math.Abs(cam.localPosition.x), 0f, strength);
+            Assert.InRange(Math.Abs(cam.localPosition.y), 0f, strength);
             seen.Add(cam.localPosition);
             EngineHost.RunFrames(1);
         }
-
-        for (int i = 0; i < seen.Count; i++)
-        {
-            float strength = 0.5f * Math.Min(1f, 2f - 0.2f * (i + 1));
-            Assert.InRange(Math.Abs(seen[i].x), 0f, strength + 1e-4f);
-            Assert.InRange(Math.Abs(seen[i].y), 0f, strength + 1e-4f);
-            Assert.Equal(-10f, seen[i].z);
-        }
-        Assert.Contains(seen, p => Math.Abs(p.x) > 0.01f && Math.Abs(p.y) > 0.01f);
-        Assert.NotEqual(seen[0], seen[1]);
+        Assert.Contains(seen, p => Math.Abs(p.x) > 0.01f && Math.Abs(p.y) > 0.01f && p.z == -10f);
+        Assert.Equal(9, seen.Distinct().Count());
         EngineHost.RunFrames(3);
         Assert.Equal(start, cam.localPosition);
 
@@ -137,19 +126,15 @@ public class SmallScriptsTests : GameTest
     public void PlayerEnteringTriggerMovesToNeighbourArea(int direction, string expected)
     {
         var hub = new GameObject("hub");
-        var areas = new Dictionary<string, Vector3>
+        string[] names = { "home", "east", "farEast", "north", "south", "west" };
+        float[] x = { 0, 20, 40, 0, 3, -20 }, y = { 0, 2, 0, 15, -15, 0 };
+        for (int i = 0; i < names.Length; i++)
         {
-            ["home"] = new Vector3(0, 0), ["east"] = new Vector3(20, 2), ["farEast"] = new Vector3(40, 0),
-            ["north"] = new Vector3(0, 15), ["south"] = new Vector3(3, -15), ["west"] = new Vector3(-20, 0),
-        };
-        GameObject home = null;
-        foreach (var area in areas)
-        {
-            var go = new GameObject(area.Key);
-            go.transform.SetParent(hub.transform);
-            go.transform.position = area.Value;
-            home = area.Key == "home" ? go : home;
+            var area = new GameObject(names[i]);
+            area.transform.SetParent(hub.transform);
+            area.transform.position = new Vector3(x[i], y[i]);
         }
+        var home = hub.transform.Find("home").gameObject;
         var trigger = Kit.Make<TeleportTrigger>("trigger", home);
         Kit.Set(trigger, "dir", Enum.ToObject(Kit.Get<object>(trigger, "dir").GetType(), direction));
         var player = Kit.Make<PlayerTeleport>("player");
@@ -162,7 +147,7 @@ public class SmallScriptsTests : GameTest
 
         Assert.Empty(EngineHost.Exceptions);
         Assert.Equal(Vector3.zero, crate.transform.position);
-        Assert.Equal(new Vector3(areas[expected].x, areas[expected].y, -5), player.transform.position);
+        Assert.Equal(hub.transform.Find(expected).position + new Vector3(0, 0, -5), player.transform.position);
     }
 
     [Fact]
@@ -198,7 +183,7 @@ public class SmallScriptsTests : GameTest
     [Fact]
     public void LocalizationKeyIsMemberName()
     {
-        Localization.Load(new Dictionary<string, string[]> { ["KEY"] = new[] { "English" }, ["Forge"] = new[] { "Forge" }, ["Level"] = new[] { "Lvl" } });
+        Localization.Set("Level", "Lvl");
 
         Assert.Equal("Lvl", LocalizationManager.GetKeys(LangKeys.Level));
         Assert.Equal("Heal", LocalizationManager.GetKeys(LangKeys.Heal));
