@@ -89,19 +89,18 @@ public class DataModelTests : GameTest
         var money = LocalGameData.CurrencyData;
         var raised = new List<(int, int, int, int, int)>();
         money.OnChangeMoney += (g, d, h, level, exp) => raised.Add((g, d, h, level, exp));
-        money.AddGold(100);
         money.RemoveDiamond(20);
+        money.AddGold(100);
         money.AddDiamond(-5);
         money.RemoveGold(-50);
         money.AddHeroExp(10);
         Answer();
 
-        Assert.Equal(new[] { "GIVE_CURRENCY gold 100", "DEBIT_CURRENCY diamond 20", "DEBIT_CURRENCY diamond 5", "GIVE_CURRENCY gold 50", "GIVE_CURRENCY heroExp 10" },
+        Assert.Equal(new[] { "DEBIT_CURRENCY diamond 20", "GIVE_CURRENCY gold 100", "DEBIT_CURRENCY diamond 5", "GIVE_CURRENCY gold 50", "GIVE_CURRENCY heroExp 10" },
             GameSparksServer.Requests.Select(r => r.EventKey + " " + string.Join(" ", r.Attributes.Select(a => a.Key + " " + a.Value))));
         Assert.All(GameSparksServer.Requests, r => Assert.True(r.Durable));
         Assert.Equal("{\"gold\":2650,\"diamond\":95,\"heroExp\":310,\"playerExp\":12}", Doc("balance").JSON);
-        Assert.Equal(5, raised.Count);
-        Assert.Equal((2650, 95, 310, 3, 12), raised[4]);
+        Assert.Equal(((2500, 100, 300, 3, 12), (2650, 95, 310, 3, 12), 5), (raised[0], raised[4], raised.Count));
 
         money.RemoveDiamond(1000);
         Answer();

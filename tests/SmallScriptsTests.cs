@@ -108,7 +108,7 @@ public class SmallScriptsTests : GameTest
         EngineHost.RunFrames(3);
         Assert.Equal(start, cam.localPosition);
 
-        shake.PlayShake(1f, 4f, 0.5f);
+        shake.PlayShake(3f, 4f, 0.5f);
         EngineHost.RunFrames(5);
         var restarted = cam.localPosition;
         shake.PlayShake(1f, 4f, 0.5f);
