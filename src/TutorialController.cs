@@ -40,7 +40,8 @@ public class TutorialController : TutorialElement
             {
                 () => Main.StartCoroutine(Main.FirstAccessAnim()),
             },
-            // Caravan, blacksmith and tavern, each reached from the main screen, then the arena.
+            // Caravan, blacksmith and tavern, each reached from the main screen, then the arena. On a
+            // return visit Init first locks every building again, as the scene was reloaded.
             new Action[]
             {
                 () => PointBuilding(SceneLoader.sceneCaravan),
@@ -117,7 +118,7 @@ public class TutorialController : TutorialElement
         hand.transform.position = position;
     }
 
-    // On a return visit Init first locks every building again, as the scene was reloaded.
+    // Points at the main-screen building whose button opens the scene.
     private void PointBuilding(string sceneName)
     {
         Point(Main.ShowBuilding(Array.IndexOf(FindObjectOfType<MainScreenManager>().model.SceneNames, sceneName)));
