@@ -31,6 +31,8 @@ public class LevelLoader : MonoBehaviour
         {
             FB.Init();
         }
+        // The player's data is loaded once a session, when the device signs in; later trips through
+        // Loading keep what the screens have changed since (the first-play state among it).
         if (!GS.Authenticated)
         {
             pendingAnswers++;
@@ -44,8 +46,33 @@ public class LevelLoader : MonoBehaviour
                 }
             });
             yield return new WaitUntil(() => pendingAnswers == 0);
+            yield return StartCoroutine(LoadPlayerData());
         }
 
+        // The test tutorial option replays the first play once.
+        if (LocalSaveData.TutorialData.IsTestTutorialActive)
+        {
+            LocalGameData.GeneralData.FirstPlay = true;
+            LocalSaveData.TutorialData.IsTestTutorialActive = false;
+        }
+
+        string scene = SceneLoader.levelLoaderScene;
+        if (string.IsNullOrEmpty(scene) || scene == SceneLoader.sceneLoading)
+        {
+            scene = SceneLoader.sceneMainScreen;
+        }
+        SceneManager.LoadScene(scene);
+    }
+
+    #endregion
+
+    #region Core Methods
+
+    /// <summary>
+    /// Loads every section of LocalGameData and waits for all the answers.
+    /// </summary>
+    private IEnumerator LoadPlayerData()
+    {
         // Heroes, achievements and virtual goods give no signal: each answer replaces their array.
         var heroes = LocalGameData.HeroData.AllHeroes;
         var achievements = LocalGameData.AchievementsData.Achievements;
@@ -66,25 +93,7 @@ public class LevelLoader : MonoBehaviour
             && LocalGameData.HeroData.AllHeroes != heroes
             && LocalGameData.AchievementsData.Achievements != achievements
             && LocalGameData.VirtualGoodsData.VirtualGoods != virtualGoods);
-
-        // The test tutorial option replays the first play once.
-        if (LocalSaveData.TutorialData.IsTestTutorialActive)
-        {
-            LocalGameData.GeneralData.FirstPlay = true;
-            LocalSaveData.TutorialData.IsTestTutorialActive = false;
-        }
-
-        string scene = SceneLoader.levelLoaderScene;
-        if (string.IsNullOrEmpty(scene) || scene == SceneLoader.sceneLoading)
-        {
-            scene = SceneLoader.sceneMainScreen;
-        }
-        SceneManager.LoadScene(scene);
     }
-
-    #endregion
-
-    #region Core Methods
 
     /// <summary>
     /// Loads a section that has no Refresh of its own (deck, ranking) into its model.

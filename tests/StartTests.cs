@@ -95,6 +95,7 @@ public class StartTests : GameTest
         Assert.Equal("MainScreen", Active);
         Assert.True(SceneHandler.Instance.CanReturnToArena);
         Assert.Single(GameSparksServer.Requests, x => x.Kind == "DeviceAuthenticationRequest");
+        Assert.Single(GameSparksServer.Requests, x => x.EventKey == "REQUEST_PLAYER_DATA" && (string)x.Attributes["adress"] == "general");
         Assert.Empty(EngineHost.Exceptions);
     }
 
