@@ -127,8 +127,7 @@ public class PopupAchievements : MonoBehaviour
         // if all quests are finished.
         if (_grid.GetChildList().Count <= 0)
         {
-            // Only deactivates this object rather than going through Modals.ClosePopup.
-            gameObject.SetActive(false);
+            Modals.ClosePopup(gameObject);
         }
     }
 }

@@ -19,11 +19,11 @@ public class SoundPlay : MonoBehaviour
         mButton = GetComponent<UIButton>();
         if (mButton != null)
         {
-            EventDelegate.Add(mButton.onClick, () => { OnClick(); });
+            EventDelegate.Add(mButton.onClick, () => { OnButtonClick(); });
         }
     }
 
-    void OnClick()
+    void OnButtonClick()
     {
         SoundManager.Instance.PlaySound(audioClip, volume);
     }

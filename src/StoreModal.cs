@@ -154,14 +154,14 @@ public class StoreModal : MonoBehaviour, IClosable
 
     #region Private Methods
     /// <summary>
-    /// The table is looked up lazily because Reposition may run through Invoke or CheckPromoPack
-    /// before Start.
+    /// The table is looked up lazily, inactive ones included, because Reposition may run through
+    /// Invoke or CheckPromoPack before Start, while the store is still hidden.
     /// </summary>
     private void Reposition()
     {
         if (mTable == null)
         {
-            mTable = gameObject.GetComponentInChildren<UITable>();
+            mTable = gameObject.GetComponentInChildren<UITable>(true);
         }
 
         mTable.Reposition();
