@@ -230,12 +230,12 @@ public class CardBoosterViewController : BlacksmithElement
                     {
                         AnalyticsController.Instance.TrackForgeCurrency(AnalyticsController.ForgedType.FREE);
                         // Only the free and video boosters schedule a forge notification.
-                        NotificationHandler.Instance.ScheduleForgeNotification(_clickedBooster);
+                        NotificationHandler.Instance.ScheduleForgeNotification(manager.controller.CurForge);
                     }
                     else if(_clickedBooster == 1)
                     {
                         AnalyticsController.Instance.TrackForgeCurrency(AnalyticsController.ForgedType.VIDEO);
-                        NotificationHandler.Instance.ScheduleForgeNotification(_clickedBooster);
+                        NotificationHandler.Instance.ScheduleForgeNotification(manager.controller.CurForge);
 					}
                     else if (_clickedBooster == 2)
                     {

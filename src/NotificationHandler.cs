@@ -22,8 +22,9 @@ public class NotificationHandler : Singleton<NotificationHandler>
             manager.CancelAllLocalNotifications();
 
             const string message = "BATL";
-            // The delay is the forge booster interval in whole seconds; fractions are truncated.
-            int interval = (int) LocalGameData.MetaData.ForgeBoostersMetadata[_curForge].Interval.TotalSeconds;
+            // The delay is the interval of the booster in that forge, in whole seconds; fractions are
+            // truncated.
+            int interval = (int) LocalGameData.BlacksmithData.ForgeList[_curForge].BoosterDuration.TotalSeconds;
             int id = IdFactory.NextId;
 
             AndroidNotificationBuilder builder = new AndroidNotificationBuilder(id,

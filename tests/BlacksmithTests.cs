@@ -142,7 +142,9 @@ public class BlacksmithTests : GameTest
         Assert.Equal(booster == 3 ? 70 : 120, LocalGameData.CurrencyData.Diamond);
         Assert.Equal(Status.WORKING, m.controller.ForgeObjList[0].CurrentForgeStatus);
         Assert.Equal(tracked, FirebaseAnalytics.Events.Last().name);
-        Assert.Equal(notifications, AndroidNotificationManager.Instance.LoadPendingNotifications().Count);
+        var pending = AndroidNotificationManager.Instance.LoadPendingNotifications();
+        Assert.Equal(notifications, pending.Count);
+        Assert.Equal(pending.Count > 0 ? pending[0].id : -1, LocalSaveData.LocalData.ForgeNotificationIDs[0]);
         Assert.False(vc.IsBoosterOpen);
         Assert.Empty(EngineHost.Exceptions);
     }

@@ -410,15 +410,16 @@ public class SharedUITests : GameTest
     public void ForgeNotification()
     {
         LoadPlayer();
+        BlacksmithData.ForgeList[0] = new Game.Backend.DataModels.BlacksmithData.ForgeData(false, 1, DateTime.UtcNow, true);
         var pending = AndroidNotificationManager.Instance;
+        NotificationHandler.Instance.ScheduleForgeNotification(0);
         NotificationHandler.Instance.ScheduleForgeNotification(1);
-        NotificationHandler.Instance.ScheduleForgeNotification(2);
         var first = pending.LoadPendingNotifications().Single();
         Assert.InRange((first.fireDate - DateTime.Now).TotalSeconds, 7190, 7200);
         EngineHost.RunSeconds(1.1f);
-        NotificationHandler.Instance.ScheduleForgeNotification(2);
+        NotificationHandler.Instance.ScheduleForgeNotification(1);
         var second = pending.LoadPendingNotifications().Single();
         Assert.InRange((second.fireDate - DateTime.Now).TotalSeconds, 14390, 14400);
-        Assert.Equal(new[] { -1, first.id, second.id, -1 }, LocalData.ForgeNotificationIDs);
+        Assert.Equal(new[] { first.id, second.id, -1, -1 }, LocalData.ForgeNotificationIDs);
     }
 }
