@@ -230,6 +230,9 @@ public class DeckScreenController : DeckScreenElement
             for (int j = 0; j < cards.CardsList.Count; j++)
             {
                 DeckCard deckCard = cards.CardsList[j];
+                // A copy hidden by the last pass is shown first, since SetCardsView looks up its
+                // parts among active children only.
+                deckCard.gameObject.SetActive(true);
                 manager.view.SetCardsView(deckCard, manager.model.CardsGrid.transform, false, true);
 
                 if (j == 0)

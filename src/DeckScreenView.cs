@@ -168,6 +168,9 @@ public class DeckScreenView : DeckScreenElement
 
     public void ShowSelectedGrid(int _cardID)
     {
+        // Shown before the cards move in, since SetCardsView finds their parts only when active.
+        manager.model.SelectedGrid.gameObject.SetActive(true);
+
         // true includes hidden spare copies, so every copy of the card can be chosen for the swap.
         DeckCard[] cards = manager.model.CardsGrid.GetComponentsInChildren<DeckCard>(true);
 
@@ -183,7 +186,6 @@ public class DeckScreenView : DeckScreenElement
         }
 
         manager.model.SView.ResetPosition();
-        manager.model.SelectedGrid.gameObject.SetActive(true);
         manager.model.SelectedGrid.Reposition();
         cardsPanel.SetActive(false);
     }
