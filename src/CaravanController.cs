@@ -33,7 +33,8 @@ public class CaravanController : CaravanElement
         {
             EventDelegate slotDelegate = new EventDelegate(this, "OnClickedSlot");
             slotDelegate.parameters[0] = new EventDelegate.Parameter(i);
-            EventDelegate.Set(manager.view.HeroesSlot[i].onClick, slotDelegate);
+            // Added, not set, so the tutorial's own slot handlers stay whichever Start runs first.
+            EventDelegate.Add(manager.view.HeroesSlot[i].onClick, slotDelegate);
         }
 
         EventDelegate.Set(manager.view.BtnClose.onClick, OnClickClose);
