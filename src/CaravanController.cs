@@ -26,8 +26,12 @@ public class CaravanController : CaravanElement
 
     private void Start()
     {
-        manager.view.CreateHeroesCard();
-        manager.view.CheckHiredHeroes();
+        // On first play the tutorial chooses the caravan, builds its cards and opens its slots.
+        if (!LocalGameData.GeneralData.FirstPlay)
+        {
+            manager.view.CreateHeroesCard();
+            manager.view.CheckHiredHeroes();
+        }
 
         for (int i = 0; i < manager.view.HeroesSlot.Length; i++)
         {

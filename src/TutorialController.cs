@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
@@ -45,7 +46,9 @@ public class TutorialController : TutorialElement
             new Action[]
             {
                 () => PointBuilding(SceneLoader.sceneCaravan),
-                () => { Caravan.ChooseCaravan(0); Point(Caravan.CaravanHeroPos(0)); },
+                // The caravan handler locks every slot once this step returns, so the first slot is
+                // opened at the end of the frame.
+                () => { Caravan.ChooseCaravan(0); StartCoroutine(AtEndOfFrame(() => Point(Caravan.CaravanHeroPos(0)))); },
                 () => Point(Caravan.CaravanHireButtonPos()),
                 () => Point(Caravan.CaravanHeroPos(1)),
                 () => Point(Caravan.CaravanHeroPos(2)),
@@ -122,6 +125,12 @@ public class TutorialController : TutorialElement
     private void PointBuilding(string sceneName)
     {
         Point(Main.ShowBuilding(Array.IndexOf(FindObjectOfType<MainScreenManager>().model.SceneNames, sceneName)));
+    }
+
+    private IEnumerator AtEndOfFrame(Action action)
+    {
+        yield return new WaitForEndOfFrame();
+        action();
     }
 
     private void Finish()

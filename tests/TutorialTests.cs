@@ -51,56 +51,13 @@ public class TutorialTests : GameTest
         });
     }
 
-    static GameObject[] Gos(int n) => Enumerable.Range(0, n).Select(i => new GameObject("part" + i)).ToArray();
-
-    static T[] Parts<T>(int n) where T : Component => Gos(n).Select(g => g.AddComponent<T>()).ToArray();
-
-    static GameObject Prefab<T>(string path) where T : Component
-    {
-        var prefab = Kit.Prefab<T>(path).gameObject;
-        prefab.AddComponent<UIWidget>();
-        return prefab;
-    }
-
     static BlacksmithManager Blacksmith()
     {
-        LocalGameData.MetaData.Refresh();
-        LocalGameData.BlacksmithData.FromGSData("blacksmith", GameSparksServer.Document);
-        LocalGameData.DeckData.FromGSData("deck", GameSparksServer.Document);
-        Answer();
-        Kit.Prefab<UIWidget>("PopupModals/ShowLoadingPopup");
-        foreach (int id in new[] { 2, 28 })
-        {
-            Kit.Prefab<CardModel>("Cards/Card" + id).CardID = id;
-        }
-        var visual = Prefab<ActionCardVisual>("CardVisual").GetComponent<ActionCardVisual>().Set("rankSprites", Parts<UISprite>(3));
         BlacksmithManager m = null;
+        BlacksmithBuilders.Player(2, 28);
         EngineHost.RegisterScene("Blacksmith", () =>
         {
-            Kit.Make<UIRoot>();
-            Kit.Make<SoundManager>();
-            var view = Kit.Make<BlacksmithView>().Set("forgePrefab", Prefab<ForgeObj>("Forge")).Set("forgeAnims", Gos(4))
-                .Set("smithAlerts", Gos(4)).Set("smithLocks", Gos(4)).Set("smithTimeLabels", Parts<UILabel>(4));
-            var boosters = Parts<UIButton>(4);
-            boosters[1].transform.position = new Vector3(3, 0, 0);
-            var booster = Kit.Make<CardBoosterViewController>().Set("boosterTypesButtons", boosters)
-                .Set("boosterTypePrices", Parts<UILabel>(2)).Set("boosterDetailsPrices", Parts<UILabel>(2));
-            var cards = Enumerable.Range(0, 5).Select(i =>
-            {
-                var go = Kit.Make<UIButton>("collect", Kit.Make<UIWidget>().gameObject).gameObject;
-                go.AddComponent<Animator>();
-                go.AddComponent<UISprite>();
-                go.AddComponent<BoxCollider>();
-                Kit.Make<ActionCard>("card", go).Set("cardVisual", visual).gameObject.AddComponent<BoxCollider>();
-                return go;
-            }).ToArray();
-            var collect = Kit.Make<CardCollectViewController>().Set("collectCards", cards).Set("collectParticles", Gos(4))
-                .Set("cardPacks", Gos(2)).Set("cardsGlows", Parts<UISprite>(5)).Set("glowColors", new Color[4])
-                .Set("cardSounds", Enumerable.Range(0, 4).Select(i => AudioClip.Create("s" + i)).ToArray());
-            collect.CloseCollectButton.gameObject.SetActive(false);
-            m = Kit.Make<BlacksmithManager>().Set("_model", Kit.Make<BlacksmithModel>()).Set("_view", view)
-                .Set("_controller", Kit.Make<BlacksmithController>().Set("smithButtons", Parts<UIButton>(4)))
-                .Set("_cardBoosterVC", booster).Set("_cardCollectVC", collect);
+            m = BlacksmithBuilders.Smithy();
             Kit.Make<TutorialBlacksmithHandler>();
         });
         Open("Blacksmith");
@@ -191,6 +148,7 @@ public class TutorialTests : GameTest
     {
         At(8);
         var m = Blacksmith();
+        m.cardBoosterVC.BoosterTypes[1].transform.position = new Vector3(3, 0, 0);
         var forge = m.controller.ForgeObjList[0];
         int sent = GameSparksServer.Requests.Count;
         var back = Kit.Get<UIButton>(Object.FindObjectOfType<TutorialBlacksmithHandler>(), "btnBack");
@@ -224,6 +182,89 @@ public class TutorialTests : GameTest
         Assert.Equal(new Vector3(20, 10, 0), hand.transform.position);
         Assert.Equal(sent, GameSparksServer.Requests.Count);
         Assert.Equal(-1, LocalGameData.BlacksmithData.ForgeList[0].BoosterType);
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    CaravanManager OpenCaravan()
+    {
+        At(1);
+        HeroBuilders.Player(0, 27, 29, 30, 31, 999);
+        var caravan = HeroBuilders.Caravan();
+        caravan.transform.position = new Vector3(0, 1, 0);
+        Kit.Get<UIButton>(Kit.Make<TutorialCaravanHandler>(), "btnBack").isEnabled = false;
+        EngineHost.RunFrames(2);
+        return caravan;
+    }
+
+    static string[] Shown(CaravanManager caravan) => caravan.view.HeroesSlot.Select(s => s.GetComponentInChildren<HeroCardVisual>() is { } v
+        ? Kit.Get<UISprite>(v, "heroSprite").spriteName : s.GetComponentInChildren<UISprite>().spriteName).ToArray();
+
+    [Fact]
+    public void CaravanPointsAtEachSlotAndHireThenUnlocksBack()
+    {
+        var caravan = OpenCaravan();
+        var slots = caravan.view.HeroesSlot;
+        var back = Kit.Get<UIButton>(Object.FindObjectOfType<TutorialCaravanHandler>(), "btnBack");
+        Assert.Equal(new[] { "hero27", "baus1", "hero29" }, Shown(caravan));
+        Assert.Equal(new Vector3(0, 1, 0), hand.transform.position);
+        Assert.Equal(new[] { true, false, false }, slots.Select(x => x.isEnabled));
+
+        Click(slots[0]);
+        EngineHost.RunFrames(1);
+        Assert.Equal(new Vector3(100, 2, 0), hand.transform.position);
+        Click(caravan.view.BtnHire);
+        Answer();
+        EngineHost.RunSeconds(1);
+        Assert.Equal(0.08f, hand.transform.position.x);
+        Assert.Equal(new[] { false, true, false }, slots.Select(x => x.isEnabled));
+
+        Click(slots[1]);
+        Answer();
+        Assert.Equal(slots[2].transform.position, hand.transform.position);
+        EngineHost.RunSeconds(3);
+        Click(slots[2]);
+        EngineHost.RunFrames(1);
+        Click(caravan.view.BtnHire);
+        Answer();
+        Assert.False(back.isEnabled);
+        EngineHost.RunSeconds(1);
+
+        Assert.True(back.isEnabled);
+        Assert.Equal(back.transform.position * 2 + new Vector3(20, 10, 0), hand.transform.position);
+        Assert.Equal(new[] { false, false, false }, slots.Select(x => x.isEnabled));
+        Assert.Equal(new long[] { 27, 999, 29 }, Doc("heroes").GetGSDataList("allHeroes").TakeLast(3).Select(x => x.GetLong("heroID").Value));
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
+    public void FirstPlaySlotsComeFromTheChosenCaravan()
+    {
+        var caravan = OpenCaravan();
+        Object.FindObjectOfType<TutorialCaravanHandler>().ChooseCaravan(1);
+        EngineHost.RunFrames(1);
+        Assert.Equal(new[] { "hero30", "hero30", "hero31" }, Shown(caravan));
+        Assert.Equal(3, caravan.GetComponentsInChildren<HeroCardVisual>().Length);
+    }
+
+    [Fact]
+    public void TavernPointsAtASurfaceAndTheSwapUnlocksBack()
+    {
+        At(14);
+        HeroBuilders.Player();
+        var tavern = HeroBuilders.Tavern();
+        var back = Kit.Get<UIButton>(tavern, "btnBack");
+        back.isEnabled = false;
+        Kit.Make<TutorialTavernHandler>().Set("btnBack", back);
+        tavern.Surfaces[0].transform.position = new Vector3(5, 0, 0);
+        EngineHost.RunFrames(1);
+        Assert.True(hand.activeSelf);
+        Assert.Equal(new Vector3(5, 0, 0), hand.transform.position);
+
+        Click(Kit.Get<UIGrid>(tavern, "heroesGrid").GetComponentInChildren<HeroCard>());
+        Click(tavern.Surfaces[0].GetComponentInChildren<HeroCard>());
+        Assert.False(hand.activeSelf);
+        Click(back);
+        Assert.Equal("MainScreen", SceneLoader.levelLoaderScene);
         Assert.Empty(EngineHost.Exceptions);
     }
 }

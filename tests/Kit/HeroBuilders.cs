@@ -47,12 +47,14 @@ public static class HeroBuilders
     {
         var m = Kit.Make<CaravanManager>("Caravan");
         var view = Kit.Make<CaravanView>("View", m.gameObject);
-        m.Set("_view", view).Set("_controller", Kit.Make<CaravanController>("Controller", m.gameObject).Set("chestID", 999));
+        var controller = Kit.Make<CaravanController>("Controller", m.gameObject).Set("chestID", 999);
+        m.Set("_model", Kit.Make<CaravanModel>("Model", m.gameObject)).Set("_view", view).Set("_controller", controller);
         var grid = Kit.Get<UIScrollView>(view, "sView").gameObject;
         view.Set("grid", grid.AddComponent<UIGrid>());
         grid.AddComponent<SVResizeItems>();
         Array.ForEach(Many<UIButton>(view, "heroesSlot", 3, grid), x => x.gameObject.AddComponent<UIWidget>());
         Array.ForEach(Many<Transform>(view, "coins", 10), x => x.gameObject.SetActive(false));
+        Many<GameObject>(view, "hireParticles", 4);
         Kit.Get<GameObject>(view, "heroContainer").AddComponent<UIWidget>();
         var chest = EngineHost.CreatePrefab("Chest");
         chest.AddComponent<UISprite>().spriteName = "baus1";
