@@ -7,8 +7,9 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 
 /// <summary>
-/// Script of the Loading scene: connects Photon and Facebook, signs the device in to GameSparks,
-/// loads every section of the player's data and only then opens the scene SceneLoader asked for.
+/// Script of the Loading scene: connects Photon and Facebook, starts the ads, signs the device in to
+/// GameSparks, loads every section of the player's data and only then opens the scene SceneLoader
+/// asked for.
 /// </summary>
 public class LevelLoader : MonoBehaviour
 {
@@ -31,6 +32,8 @@ public class LevelLoader : MonoBehaviour
         {
             FB.Init();
         }
+        // Starts the ads once a session, so a rewarded video is fetched before a screen asks for it.
+        AdsController.Init();
         // The player's data is loaded once a session, when the device signs in; later trips through
         // Loading keep what the screens have changed since (the first-play state among it).
         if (!GS.Authenticated)

@@ -40,7 +40,7 @@ public class StartTests : GameTest
         Assert.Empty(EngineHost.Exceptions);
         Assert.Equal("MainScreen", Active);
         Assert.NotNull(GameObject.Find("MainScreenMarker"));
-        Assert.True(PhotonNetwork.connected && FB.IsInitialized && GS.Authenticated);
+        Assert.True(PhotonNetwork.connected && FB.IsInitialized && GS.Authenticated && Heyzap.HZIncentivizedAd.IsAvailable());
         Assert.Equal("5f1c0a2b3d4e5f6a7b8c9d01", LocalGameData.GeneralData.UserID);
         Assert.Equal("Aria", LocalGameData.PersonalData.PlayerName);
         Assert.Equal(12, LocalGameData.MetaData.GameVersion);
