@@ -18,13 +18,10 @@ public class UIGrid : MonoBehaviour
         Vertical,
     }
 
-    public delegate void OnReposition();
-
     public Arrangement arrangement = Arrangement.Horizontal;
     public int maxPerLine = 0;
     public float cellWidth = 200f;
     public float cellHeight = 200f;
-    [NonSerialized] public OnReposition onReposition;
     [NonSerialized] bool mReposition;
 
     public bool repositionNow
@@ -71,10 +68,6 @@ public class UIGrid : MonoBehaviour
             int row = arrangement == Arrangement.Horizontal ? line : along;
             Transform child = children[i];
             child.localPosition = new Vector3(col * cellWidth, -row * cellHeight, child.localPosition.z);
-        }
-        if (onReposition != null)
-        {
-            onReposition();
         }
     }
 

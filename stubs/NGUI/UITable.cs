@@ -11,11 +11,8 @@ using UnityEngine;
 /// </summary>
 public class UITable : MonoBehaviour
 {
-    public delegate void OnReposition();
-
     public int columns = 0;
     public Vector2 padding = Vector2.zero;
-    [NonSerialized] public OnReposition onReposition;
     [NonSerialized] bool mReposition;
 
     public bool repositionNow
@@ -67,10 +64,6 @@ public class UITable : MonoBehaviour
                 x += colWidth[col];
             }
             y += rowHeight[row];
-        }
-        if (onReposition != null)
-        {
-            onReposition();
         }
     }
 

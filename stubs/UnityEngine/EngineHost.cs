@@ -38,7 +38,6 @@ public static class EngineHost
     public static bool QuitRequested { get; internal set; }
     public static List<string> Logs { get; } = new List<string>();
     public static List<Exception> Exceptions { get; } = new List<Exception>();
-    public static List<string> OpenedURLs { get; } = new List<string>();
     public static bool LogToConsole { get; set; } = true;
 
     internal static bool BeforeEndOfFrame => sInFrame && !sEndOfFrame;
@@ -59,7 +58,6 @@ public static class EngineHost
         QuitRequested = false;
         Logs.Clear();
         Exceptions.Clear();
-        OpenedURLs.Clear();
         Time.Clear();
         Input.Clear();
         PlayerPrefs.DeleteAll();
