@@ -32,7 +32,6 @@ namespace Facebook.Unity
         }
 
         public static bool IsInitialized { get; private set; }
-        public static bool IsLoggedIn => AccessToken.CurrentAccessToken != null;
 
         public static void Init(InitDelegate onInitComplete = null, HideUnityDelegate onHideUnity = null, string authResponse = null)
         {
@@ -41,10 +40,6 @@ namespace Facebook.Unity
                 IsInitialized = true;
                 onInitComplete?.Invoke();
             });
-        }
-
-        public static void ActivateApp()
-        {
         }
 
         public static void LogInWithReadPermissions(IEnumerable<string> permissions = null, FacebookDelegate<ILoginResult> callback = null)

@@ -6,8 +6,6 @@ namespace Heyzap
     /// <summary>Starts the SDK; ads are fetched only once it is started.</summary>
     public class HeyzapAds
     {
-        public const int FLAG_NO_OPTIONS = 0;
-
         static HeyzapAds()
         {
             EngineHost.Resetting += () => IsStarted = false;

@@ -8,7 +8,6 @@ using UnityEngine;
 /// </summary>
 public class UIScrollView : MonoBehaviour
 {
-    public bool restrictWithinPanel = true;
     UIPanel mPanel;
     bool mHasStart;
     Vector3 mStartPosition;

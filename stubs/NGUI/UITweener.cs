@@ -170,20 +170,6 @@ public abstract class UITweener : MonoBehaviour
 
     protected abstract void OnUpdate(float factor, bool isFinished);
 
-    public void PlayForward()
-    {
-        mDirection = 1f;
-        enabled = true;
-    }
-
-    public void ResetToBeginning()
-    {
-        mRunning = false;
-        mDirection = 1f;
-        mFactor = 0f;
-        Sample(0f, false);
-    }
-
     public void SetOnFinished(EventDelegate.Callback del)
     {
         EventDelegate.Set(onFinished, del);

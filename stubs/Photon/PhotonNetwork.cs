@@ -36,7 +36,6 @@ public static class PhotonNetwork
     public static PhotonPlayer masterClient => room != null ? player : null;
     public static bool isMasterClient => room != null;
     public static PhotonPlayer[] otherPlayers => new PhotonPlayer[0];
-    public static PhotonPlayer[] playerList => room != null ? new[] { player } : new PhotonPlayer[0];
 
     public static bool ConnectUsingSettings(string gameVersion)
     {
@@ -132,7 +131,7 @@ public static class PhotonNetwork
             view.ownerId = player.ID;
         }
         spawned.Add(go);
-        go.SendMessage("OnPhotonInstantiate", new PhotonMessageInfo(player, Time.time, views[0]), SendMessageOptions.DontRequireReceiver);
+        go.SendMessage("OnPhotonInstantiate", new PhotonMessageInfo(player, views[0]), SendMessageOptions.DontRequireReceiver);
         return go;
     }
 

@@ -7,11 +7,8 @@ public class PhotonPlayer
     public PhotonPlayer(int actorID)
     {
         ID = actorID;
-        NickName = "";
     }
 
     public int ID { get; internal set; }
-    public string NickName { get; set; }
     public bool IsLocal => this == PhotonNetwork.player;
-    public bool IsMasterClient => PhotonNetwork.masterClient == this;
 }

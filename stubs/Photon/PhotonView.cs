@@ -37,7 +37,7 @@ public class PhotonView : MonoBehaviour
         object[] args = parameters ?? new object[0];
         object[] withInfo = new object[args.Length + 1];
         args.CopyTo(withInfo, 0);
-        withInfo[args.Length] = new PhotonMessageInfo(PhotonNetwork.player, Time.time, this);
+        withInfo[args.Length] = new PhotonMessageInfo(PhotonNetwork.player, this);
         bool found = false;
         foreach (MonoBehaviour behaviour in GetComponents<MonoBehaviour>())
         {

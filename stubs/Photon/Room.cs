@@ -14,5 +14,4 @@ public class Room
     public bool IsOpen { get; set; }
     public bool IsVisible { get; set; }
     public int MaxPlayers { get; set; }
-    public int PlayerCount => PhotonNetwork.room == this ? 1 : 0;
 }

@@ -9,14 +9,11 @@ public class Animator : Behaviour
     public float speed { get; set; } = 1f;
     public string LastPlayedState { get; private set; }
 
-    /// <summary>Values given by SetTrigger (true), SetBool, SetInteger and SetFloat, by name.</summary>
+    /// <summary>Values given by SetBool and SetFloat, by name.</summary>
     public Dictionary<string, object> Parameters { get; } = new Dictionary<string, object>();
 
     public void Play(string stateName) => LastPlayedState = stateName;
     public void Play(string stateName, int layer) => LastPlayedState = stateName;
-    public void SetTrigger(string name) => Parameters[name] = true;
-    public void ResetTrigger(string name) => Parameters.Remove(name);
     public void SetBool(string name, bool value) => Parameters[name] = value;
-    public void SetInteger(string name, int value) => Parameters[name] = value;
     public void SetFloat(string name, float value) => Parameters[name] = value;
 }

@@ -4,6 +4,5 @@ namespace UnityEngine;
 /// <summary>An asynchronous operation, done at once; yielding it waits a frame.</summary>
 public class AsyncOperation : YieldInstruction
 {
-    public bool isDone => true;
     public float progress => 1f;
 }

@@ -9,12 +9,10 @@ public class AudioSource : Behaviour
     [SerializeField] AudioClip m_Clip;
     [SerializeField] float m_Volume = 1f;
     [SerializeField] bool m_Loop;
-    [SerializeField] bool m_Mute;
 
     public AudioClip clip { get => m_Clip; set => m_Clip = value; }
     public float volume { get => m_Volume; set => m_Volume = Mathf.Clamp01(value); }
     public bool loop { get => m_Loop; set => m_Loop = value; }
-    public bool mute { get => m_Mute; set => m_Mute = value; }
     public bool isPlaying { get; private set; }
 
     /// <summary>Every clip played (Play and PlayOneShot), in order.</summary>
@@ -30,8 +28,6 @@ public class AudioSource : Behaviour
     }
 
     public void Stop() => isPlaying = false;
-
-    public void Pause() => isPlaying = false;
 
     public void PlayOneShot(AudioClip clip, float volumeScale = 1f)
     {

@@ -21,6 +21,4 @@ public class Behaviour : Component
             }
         }
     }
-
-    public bool isActiveAndEnabled => m_Enabled && gameObject is not null && gameObject.activeInHierarchy;
 }

@@ -9,6 +9,5 @@ public static class Debug
     public static void Log(object message) => EngineHost.AddLog("", message);
     public static void LogWarning(object message) => EngineHost.AddLog("Warning: ", message);
     public static void LogError(object message) => EngineHost.AddLog("Error: ", message);
-    public static void LogFormat(string format, params object[] args) => Log(string.Format(format, args));
     public static void LogException(Exception exception) => EngineHost.LogException(exception);
 }

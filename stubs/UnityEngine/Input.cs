@@ -8,15 +8,11 @@ public static class Input
 {
     static readonly HashSet<KeyCode> sPressed = new HashSet<KeyCode>();
     static readonly HashSet<KeyCode> sDown = new HashSet<KeyCode>();
-    static readonly HashSet<KeyCode> sUp = new HashSet<KeyCode>();
 
     internal static void Press(KeyCode key) => sPressed.Add(key);
 
     internal static void NextFrame()
     {
-        sUp.Clear();
-        sUp.UnionWith(sDown);
-        sUp.ExceptWith(sPressed);
         sDown.Clear();
         sDown.UnionWith(sPressed);
         sPressed.Clear();
@@ -26,11 +22,8 @@ public static class Input
     {
         sPressed.Clear();
         sDown.Clear();
-        sUp.Clear();
     }
 
     public static bool GetKey(KeyCode key) => sDown.Contains(key);
     public static bool GetKeyDown(KeyCode key) => sDown.Contains(key);
-    public static bool GetKeyUp(KeyCode key) => sUp.Contains(key);
-    public static bool GetMouseButtonDown(int button) => false;
 }

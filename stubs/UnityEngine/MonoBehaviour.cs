@@ -38,10 +38,6 @@ public class MonoBehaviour : Behaviour
 
     public void InvokeRepeating(string methodName, float time, float repeatRate) => EngineHost.AddInvoke(this, methodName, time, repeatRate);
 
-    public void CancelInvoke() => EngineHost.CancelInvokes(this, null);
-
-    public void CancelInvoke(string methodName) => EngineHost.CancelInvokes(this, methodName);
-
     public bool IsInvoking() => EngineHost.IsInvoking(this, null);
 
     public bool IsInvoking(string methodName) => EngineHost.IsInvoking(this, methodName);

@@ -32,8 +32,6 @@ public class Object
         }
     }
 
-    public int GetInstanceID() => mInstanceId;
-
     public override string ToString() => this ? name + " (" + GetType().FullName + ")" : "null";
 
     public override bool Equals(object other) => other is Object o ? this == o : other is null && !this;

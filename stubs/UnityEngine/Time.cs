@@ -11,11 +11,8 @@ public static class Time
     static float sUnscaledDeltaTime;
 
     public static float time => (float)sTime;
-    public static float unscaledTime => (float)sUnscaledTime;
-    public static float realtimeSinceStartup => (float)sUnscaledTime;
     public static float deltaTime => sDeltaTime;
     public static float unscaledDeltaTime => sUnscaledDeltaTime;
-    public static int frameCount => sFrame;
     public static float timeScale { get; set; } = 1f;
 
     internal static void Advance(float delta)

@@ -7,10 +7,7 @@ namespace UnityEngine;
 [AttributeUsage(AttributeTargets.Field)]
 public sealed class TooltipAttribute : Attribute
 {
-    public readonly string tooltip;
-
     public TooltipAttribute(string tooltip)
     {
-        this.tooltip = tooltip;
     }
 }

@@ -1,5 +1,4 @@
 // Stand-in for Unity's Transform (UnityEngine): parent, ordered children and position (= parent's position + local).
-using System;
 using System.Collections;
 using System.Collections.Generic;
 
@@ -93,19 +92,6 @@ public class Transform : Component, IEnumerable
     public Transform GetChild(int index) => Children[index];
 
     public int GetSiblingIndex() => mParent is null ? EngineHost.LiveRoots().IndexOf(gameObject) : mParent.Children.IndexOf(this);
-
-    public void SetSiblingIndex(int index)
-    {
-        if (mParent is not null)
-        {
-            mParent.Children.Remove(this);
-            mParent.Children.Insert(Math.Clamp(index, 0, mParent.Children.Count), this);
-        }
-    }
-
-    public void SetAsFirstSibling() => SetSiblingIndex(0);
-
-    public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
 
     public bool IsChildOf(Transform parent) => ReferenceEquals(this, parent) || mParent is not null && mParent.IsChildOf(parent);
 

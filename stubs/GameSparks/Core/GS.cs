@@ -33,10 +33,5 @@ namespace GameSparks.Core
         {
             Available = false;
         }
-
-        public static void Reconnect()
-        {
-            Available = true;
-        }
     }
 }

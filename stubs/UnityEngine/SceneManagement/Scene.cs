@@ -8,20 +8,14 @@ public struct Scene : IEquatable<Scene>
 {
     readonly string mName;
     readonly int mHandle;
-    readonly int mBuildIndex;
 
-    internal Scene(string name, int handle, int buildIndex)
+    internal Scene(string name, int handle)
     {
         mName = name;
         mHandle = handle;
-        mBuildIndex = buildIndex;
     }
 
     public string name => mName ?? "";
-    public int buildIndex => IsValid() ? mBuildIndex : -1;
-    public bool isLoaded => IsValid() && SceneManager.IsLoaded(this);
-
-    public bool IsValid() => mHandle != 0;
 
     public static bool operator ==(Scene lhs, Scene rhs) => lhs.mHandle == rhs.mHandle;
     public static bool operator !=(Scene lhs, Scene rhs) => lhs.mHandle != rhs.mHandle;

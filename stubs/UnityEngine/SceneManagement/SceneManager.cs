@@ -20,7 +20,6 @@ public static class SceneManager
     static int sHandles;
 
     public static event UnityAction<Scene, LoadSceneMode> sceneLoaded;
-    public static event UnityAction<Scene> sceneUnloaded;
 
     public static Scene GetActiveScene() => sActive;
 
@@ -42,8 +41,6 @@ public static class SceneManager
         sBuilders[name] = build;
     }
 
-    internal static bool IsLoaded(Scene scene) => sLoaded.Contains(scene);
-
     internal static void ProcessPending()
     {
         var pending = sPending.ToArray();
@@ -53,11 +50,9 @@ public static class SceneManager
             if (mode == LoadSceneMode.Single)
             {
                 EngineHost.DestroySceneObjects();
-                Scene[] unloaded = sLoaded.ToArray();
                 sLoaded.Clear();
-                Array.ForEach(unloaded, s => EngineHost.Guard(() => sceneUnloaded?.Invoke(s)));
             }
-            var scene = new Scene(name, ++sHandles, sOrder.IndexOf(name));
+            var scene = new Scene(name, ++sHandles);
             sLoaded.Add(scene);
             if (mode == LoadSceneMode.Single)
             {
@@ -86,6 +81,5 @@ public static class SceneManager
         sLoaded.Clear();
         sActive = default;
         sceneLoaded = null;
-        sceneUnloaded = null;
     }
 }

@@ -18,15 +18,5 @@ namespace GameSparks.Api.Requests
         {
             return Set("accessToken", accessToken);
         }
-
-        public FacebookConnectRequest SetDoNotLinkToCurrentPlayer(bool doNotLinkToCurrentPlayer)
-        {
-            return Set("doNotLinkToCurrentPlayer", doNotLinkToCurrentPlayer);
-        }
-
-        public FacebookConnectRequest SetSwitchIfPossible(bool switchIfPossible)
-        {
-            return Set("switchIfPossible", switchIfPossible);
-        }
     }
 }
