@@ -66,6 +66,13 @@ public class SoundManager : Singleton<SoundManager>
 
     void Awake()
     {
+        // The first manager lasts the session; a later scene's copy leaves it playing.
+        if (Instance != this)
+        {
+            Destroy(gameObject);
+            return;
+        }
+
         // Saved volume is restored before any scene-loaded music starts; a saved 0 counts as off.
         musicSource.volume = LocalSaveData.LocalData.MusicVolume;
         sfxSource.volume = LocalSaveData.LocalData.SfxVolume;

@@ -20,6 +20,9 @@ public class TutorialController : TutorialElement
     private int currentStep;
     private Action[][] parts;
 
+    // The guide kept for the session; each trip through Loading builds a copy that removes itself.
+    private static TutorialController kept;
+
     private TutorialMainScreenHandler Main { get { return FindObjectOfType<TutorialMainScreenHandler>(); } }
     private TutorialCaravanHandler Caravan { get { return FindObjectOfType<TutorialCaravanHandler>(); } }
     private TutorialBlacksmithHandler Blacksmith { get { return FindObjectOfType<TutorialBlacksmithHandler>(); } }
@@ -31,6 +34,12 @@ public class TutorialController : TutorialElement
 
     private void Awake()
     {
+        if (kept != null)
+        {
+            Destroy(gameObject);
+            return;
+        }
+        kept = this;
         DontDestroyOnLoad(gameObject);
         SceneManager.sceneLoaded += OnSceneLoaded;
 
@@ -140,6 +149,9 @@ public class TutorialController : TutorialElement
         AnalyticsController.Instance.TrackTutorial();
         // The backend has no request that clears first play, so it is cleared for this session only.
         LocalGameData.GeneralData.FirstPlay = false;
+        // The test-tutorial option replays the guide from the first access.
+        currentTutorialPart = 0;
+        currentStep = 0;
     }
 
     #endregion

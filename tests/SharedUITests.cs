@@ -368,7 +368,6 @@ public class SharedUITests : GameTest
     public void SoundFollowsScenes(bool firstPlay, string played)
     {
         var sound = Ui();
-        _ = SoundManager.Instance;
         GeneralData.FirstPlay = firstPlay;
         foreach (var scene in new[] { "MainScreen", "Blacksmith", "Gameplay" })
         {

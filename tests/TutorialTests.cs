@@ -105,6 +105,53 @@ public class TutorialTests : GameTest
         Assert.Empty(EngineHost.Exceptions);
     }
 
+    // Each trip through Loading builds a tutorial manager and a sound manager, as the scene holds them.
+    static void Loading()
+    {
+        HeroBuilders.Player();
+        EngineHost.RegisterScene("Loading", () =>
+        {
+            Kit.Make<LevelLoader>();
+            Kit.Fill(Kit.Make<TutorialManager>().gameObject.AddComponent<TutorialController>());
+            Kit.Make<SoundManager>();
+        });
+    }
+
+    [Fact]
+    public void TripsThroughLoadingKeepOneTutorialAndOneSoundManager()
+    {
+        Loading();
+        Doc("general").BaseData["firstPlay"] = true;
+        SceneManager.LoadScene("Loading");
+        EngineHost.RunSeconds(6);
+        Click(Kit.Get<UIButton>(Modals.Instance.currentPopupModal, "posBtn"));
+        At(7);
+        SceneLoader.Load(SceneLoader.sceneMainScreen);
+        EngineHost.RunSeconds(6);
+        Assert.Equal("MainScreen", SceneManager.GetActiveScene().name);
+        Assert.True(Modals.Instance.currentPopupModal == null);
+        Assert.Equal(new Vector3(160, 0, 0), hand.transform.position);
+        Assert.Single(Object.FindObjectsOfType<TutorialManager>());
+        Assert.Single(Object.FindObjectsOfType<SoundManager>());
+        Assert.Single(Kit.Get<AudioSource>(SoundManager.Instance, "musicSource").PlayedClips);
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
+    public void TestTutorialAfterAFinishedGuideStartsAtTheFirstAccess()
+    {
+        At(16);
+        Open("MainScreen");
+        Click(buildings[2]);
+        Loading();
+        Object.FindObjectOfType<MainScreenViewController>().OnClickTestTutorial();
+        EngineHost.RunSeconds(6);
+        Assert.Equal("TutorialPart_B1", Modals.Instance.currentPopupModal.GetBodyText());
+        Click(Kit.Get<UIButton>(Modals.Instance.currentPopupModal, "posBtn"));
+        Assert.Equal(new Vector3(120, 0, 0), hand.transform.position);
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
     [Theory]
     [InlineData(true)]
     [InlineData(false)]
