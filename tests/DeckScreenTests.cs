@@ -108,10 +108,10 @@ public class DeckScreenTests : GameTest
         Answer();
         Assert.Equal("0,Elite", Sent("SET_DECK_NAME").Single());
 
-        tabs[1].value = true;
+        Click(tabs[1]);
         Assert.Equal(new[] { "Deck 2", "2/10", "0.3" }, Infos(m));
         Click(InGrid(m, 3));
-        tabs[0].value = true;
+        Click(tabs[0]);
         foreach (var id in new[] { 1, 1, 1, 7 })
         {
             Click(InGrid(m, id));

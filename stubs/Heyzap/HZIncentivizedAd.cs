@@ -5,7 +5,8 @@ namespace Heyzap
 {
     /// <summary>
     /// A rewarded video. Fetch (once started) makes one available next frame; Show uses it up and next frame
-    /// reports "show", NextResult, "hide" (or "failed"). Test controls: NextResult, NoFill (no ad available).
+    /// reports "show", NextResult, "hide" (or "failed"), then fetches the next one.
+    /// Test controls: NextResult, NoFill (no ad available).
     /// </summary>
     public class HZIncentivizedAd
     {
@@ -55,6 +56,7 @@ namespace Heyzap
                 Report("show");
                 Report(result);
                 Report("hide");
+                Fetch();
             });
         }
 

@@ -58,6 +58,12 @@ public class UIToggle : MonoBehaviour
         }
     }
 
+    // A click turns a grouped toggle on and flips a lone one.
+    void OnClick()
+    {
+        value = group != 0 || !value;
+    }
+
     void OnEnable()
     {
         list.Add(this);
