@@ -222,7 +222,7 @@ public class GuildPlayer : Photon.MonoBehaviour
         // The short wait lets the instantiated view finish its setup before it is put in a slot
         // and given its model.
         yield return new WaitForSeconds(.2f);
-        view.SetHeroToSlot(i, this.IsHuman);
+        view.SetHeroToSlot(i, true);
         model.SetHeroModel(heroList[i].HeroID, this.IsHuman);
         view.HeroAppearence();
         model.slot.UpdateLifeBar();

@@ -8,25 +8,37 @@ public class HeroController : MonoBehaviour
     #region Variables
 
     [SerializeField] private Animator animator;
+    /// <summary>
+    /// Seconds the view takes to walk onto its slot when it is not put there at once.
+    /// </summary>
+    [SerializeField] private float moveTime = 0.5f;
 
     #endregion
 
     #region Public Methods
 
     /// <summary>
-    /// Puts the hero at that slot of its side of the board.
+    /// Puts the hero at that slot of its own side of the board (the side its HeroModel holds), the
+    /// view moved onto the slot at once, or walked there when not.
     /// </summary>
-    public void SetHeroToSlot(int slot, bool isHuman)
+    public void SetHeroToSlot(int slot, bool atOnce)
     {
         HeroModel model = GetComponent<HeroModel>();
 
         foreach (HeroSlot heroSlot in FindObjectsOfType<HeroSlot>())
         {
-            if (heroSlot.isHuman == isHuman && heroSlot.slotID == slot)
+            if (heroSlot.isHuman == model.isHuman && heroSlot.slotID == slot)
             {
                 model.slot = heroSlot;
                 heroSlot.hero = model;
-                transform.position = heroSlot.transform.position;
+                if (atOnce)
+                {
+                    transform.position = heroSlot.transform.position;
+                }
+                else
+                {
+                    iTween.MoveTo(gameObject, heroSlot.transform.position, moveTime);
+                }
             }
         }
     }

@@ -227,7 +227,7 @@ public class HeroDescriptionHandler : MonoBehaviour
             } else {
                 // Reduction is a damage factor: 0.75 shows 25% resistance, 1.25 shows 25%
                 // weakness, 1 shows immune.
-                int _reduction = Mathf.FloorToInt((1 - resistences[i].reduction) * 100);
+                int _reduction = Mathf.RoundToInt((1 - resistences[i].reduction) * 100);
                 if (_reduction > 0) {
                     reductionValue = _reduction + "% ";
                     resistenceTitles [i].text = LocalizationManager.GetKeys (LangKeys.Resistence);

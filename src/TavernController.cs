@@ -10,6 +10,9 @@ public class TavernController : TavernElement
 {
     #region Variables
 
+    /// <summary>
+    /// The team's drop spots, each with a UIButton so an empty one can be clicked.
+    /// </summary>
     [SerializeField] private GameObject[] surfaces;
     [SerializeField] private GameObject heroCardPrefab;
     [SerializeField] private UIGrid heroesGrid;
@@ -20,6 +23,10 @@ public class TavernController : TavernElement
     /// </summary>
     [SerializeField] private UIButton[] factionButtons;
     [SerializeField] private UIButton btnBack;
+    /// <summary>
+    /// Hero id of the caravan's chest (a hero prefab), never offered here.
+    /// </summary>
+    [SerializeField] private int chestID;
 
     public GameObject[] Surfaces { get { return surfaces; } }
 
@@ -53,6 +60,12 @@ public class TavernController : TavernElement
             factionDelegate.parameters[0] = new EventDelegate.Parameter(i);
             EventDelegate.Set(factionButtons[i].onClick, factionDelegate);
         }
+        for (int i = 0; i < surfaces.Length; i++)
+        {
+            EventDelegate surfaceDelegate = new EventDelegate(this, "OnClickedSurface");
+            surfaceDelegate.parameters[0] = new EventDelegate.Parameter(i);
+            EventDelegate.Set(surfaces[i].GetComponent<UIButton>().onClick, surfaceDelegate);
+        }
         EventDelegate.Set(btnBack.onClick, OnClickedBack);
 
         ShowHeroes();
@@ -62,7 +75,7 @@ public class TavernController : TavernElement
 
     /// <summary>
     /// Rebuilds the cards: one for each team hero on its surface, then one in the grid for every
-    /// other owned hero and for every hero not owned, priced in diamonds.
+    /// other owned hero and for every hero not owned, priced in diamonds. The chest is left out.
     /// </summary>
     private void ShowHeroes()
     {
@@ -80,11 +93,11 @@ public class TavernController : TavernElement
                 CreateCard(surfaces[i], allHeroes[team[i]].HeroStats, true, i);
             }
         }
-        foreach (var hero in allHeroes.Where((x, i) => !team.Contains(i)))
+        foreach (var hero in allHeroes.Where((x, i) => !team.Contains(i) && x.HeroID != chestID))
         {
             CreateCard(heroesGrid.gameObject, hero.HeroStats, true, -1);
         }
-        foreach (var stats in CachedResources.GetCachedHeroes().Values.Where(x => allHeroes.All(h => h.HeroID != x.heroID)))
+        foreach (var stats in CachedResources.GetCachedHeroes().Values.Where(x => x.heroID != chestID && allHeroes.All(h => h.HeroID != x.heroID)))
         {
             CreateCard(heroesGrid.gameObject, stats, false, -1);
         }
@@ -104,26 +117,39 @@ public class TavernController : TavernElement
     /// <summary>
     /// A team card clicked after a grid card takes that hero in its place. Otherwise the card's
     /// details open (buy when not owned, upgrade when owned), and an owned grid card waits for a
-    /// team card to be clicked.
+    /// team card or an empty surface to be clicked.
     /// </summary>
     private void OnClickedCard(HeroCard card, bool isOwned, int surfaceIndex)
     {
         if (surfaceIndex >= 0 && selectedCard != null)
         {
-            int heroID = selectedCard.CurrentHeroStats.heroID;
-            team[surfaceIndex] = Array.FindIndex(LocalGameData.HeroData.AllHeroes, x => x.HeroID == heroID);
-            ShowHeroes();
-
-            if (onHeroesSwap != null)
-            {
-                onHeroesSwap();
-            }
+            OnClickedSurface(surfaceIndex);
             return;
         }
 
         selectedCard = isOwned && surfaceIndex < 0 ? card : null;
         heroDescription.gameObject.SetActive(true);
         heroDescription.ShowDescription(card.CurrentHeroStats, card.HeroCardVisual.AtkIcon.spriteName, false, !isOwned);
+    }
+
+    /// <summary>
+    /// Puts the hero of the waiting grid card on the surface, in place of the one there if any.
+    /// </summary>
+    private void OnClickedSurface(int surfaceIndex)
+    {
+        if (selectedCard == null)
+        {
+            return;
+        }
+
+        int heroID = selectedCard.CurrentHeroStats.heroID;
+        team[surfaceIndex] = Array.FindIndex(LocalGameData.HeroData.AllHeroes, x => x.HeroID == heroID);
+        ShowHeroes();
+
+        if (onHeroesSwap != null)
+        {
+            onHeroesSwap();
+        }
     }
 
     private void OnClickedFaction(int faction)

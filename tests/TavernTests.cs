@@ -61,6 +61,32 @@ public class TavernTests : GameTest
     }
 
     [Fact]
+    public void AnEmptyTeamPlaceIsFilledAndSavedOnLeaving()
+    {
+        Doc("heroes").BaseData["selectedIndexes"] = new[] { 0, 1, -1, 3, 4, 5 };
+        Open();
+        int swaps = 0;
+        tavern.onHeroesSwap += () => swaps++;
+        Assert.Null(OnSurface(2));
+
+        Click(Card(7));
+        Click(tavern.Surfaces[2].transform);
+        EngineHost.RunFrames(1);
+        Assert.Equal((7, 1), (OnSurface(2).CurrentHeroStats.heroID, swaps));
+        Click(Kit.Get<UIButton>(tavern, "btnBack"));
+        Answer();
+        Assert.Equal(new long[] { 0, 1, 6, 3, 4, 5 }, Doc("heroes").GetLongList("selectedIndexes"));
+    }
+
+    [Fact]
+    public void TheCaravansChestIsNotOfferedAsAHero()
+    {
+        Kit.Prefab<HeroStats>("Heroes/Hero999").heroID = 999;
+        Open();
+        Assert.Equal(new[] { 7, 8, 9, 10 }, Grid().Select(x => x.CurrentHeroStats.heroID));
+    }
+
+    [Fact]
     public void FactionPopupShowsEachFactionsTextsColourAndIcons()
     {
         Open();
@@ -150,5 +176,14 @@ public class TavernTests : GameTest
         Click(Card(7));
         Assert.Equal(new[] { "998", "Heal " }, new[] { "speed", "hitTitle" }.Select(x => Text(panel, x)));
         Assert.True(Kit.Get<GameObject>(panel, "healIcon").activeSelf);
+    }
+
+    [Fact]
+    public void AReductionOf0_8Reads20PercentResistance()
+    {
+        Open();
+        CachedResources.GetCachedHeroes()[7].resistences[0].reduction = 0.8f;
+        Click(Card(7));
+        Assert.Equal("20% NONE", Kit.Get<UILabel[]>(panel, "resistenceValues")[0].text);
     }
 }

@@ -71,9 +71,9 @@ public static class HeroBuilders
         card.AddComponent<UIButton>();
         Kit.Fill(card.AddComponent<HeroCard>()).Set("heroCardVisual", CardVisual());
         var colours = Enumerable.Range(0, 6).Select(i => new Color(i, 0, 0)).ToArray();
-        Many<GameObject>(c, "surfaces", 6);
+        Array.ForEach(Many<GameObject>(c, "surfaces", 6), x => x.AddComponent<UIButton>());
         Many<UIButton>(c, "factionButtons", 6);
-        return c.Set("heroCardPrefab", card).Set("heroDescription", Description(c))
+        return c.Set("heroCardPrefab", card).Set("chestID", 999).Set("heroDescription", Description(c))
             .Set("factionDescription", Kit.Make<FactionDescriptionHandler>("Faction", c.gameObject).Set("factionColors", colours));
     }
 
