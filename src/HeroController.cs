@@ -8,10 +8,6 @@ public class HeroController : MonoBehaviour
     #region Variables
 
     [SerializeField] private Animator animator;
-    /// <summary>
-    /// Seconds the view takes to walk onto its slot when it is not put there at once.
-    /// </summary>
-    [SerializeField] private float moveTime = 0.5f;
 
     #endregion
 
@@ -19,7 +15,7 @@ public class HeroController : MonoBehaviour
 
     /// <summary>
     /// Puts the hero at that slot of its own side of the board (the side its HeroModel holds), the
-    /// view moved onto the slot at once, or walked there when not.
+    /// view moved onto the slot at once when asked.
     /// </summary>
     public void SetHeroToSlot(int slot, bool atOnce)
     {
@@ -34,10 +30,6 @@ public class HeroController : MonoBehaviour
                 if (atOnce)
                 {
                     transform.position = heroSlot.transform.position;
-                }
-                else
-                {
-                    iTween.MoveTo(gameObject, heroSlot.transform.position, moveTime);
                 }
             }
         }
