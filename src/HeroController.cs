@@ -14,19 +14,23 @@ public class HeroController : MonoBehaviour
     #region Public Methods
 
     /// <summary>
-    /// Puts the hero at that slot of its side of the board.
+    /// Puts the hero at that slot of its own side of the board (the side its HeroModel holds), the
+    /// view moved onto the slot at once when asked.
     /// </summary>
-    public void SetHeroToSlot(int slot, bool isHuman)
+    public void SetHeroToSlot(int slot, bool atOnce)
     {
         HeroModel model = GetComponent<HeroModel>();
 
         foreach (HeroSlot heroSlot in FindObjectsOfType<HeroSlot>())
         {
-            if (heroSlot.isHuman == isHuman && heroSlot.slotID == slot)
+            if (heroSlot.isHuman == model.isHuman && heroSlot.slotID == slot)
             {
                 model.slot = heroSlot;
                 heroSlot.hero = model;
-                transform.position = heroSlot.transform.position;
+                if (atOnce)
+                {
+                    transform.position = heroSlot.transform.position;
+                }
             }
         }
     }
