@@ -8,11 +8,11 @@ using UnityEngine.SceneManagement;
 /// <summary>Card prefabs, the card popups and the deck screen, wired as the editor would.</summary>
 public static class DeckBuilders
 {
-    /// <summary>The sample player with ten-slot decks and card 7 (index 12); card prefabs 1-7 and popups.</summary>
+    /// <summary>The sample player with card 7 (index 12); card prefabs 1-7 and popups.</summary>
     public static void LoadPlayer()
     {
         GameSparksServer.Load(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Data", "player.json"))
-            .Replace("-1] }", "-1, -1] }").Replace("{ \"cardID\": 6 }", "{ \"cardID\": 6 }, { \"cardID\": 7 }"));
+            .Replace("{ \"cardID\": 6 }", "{ \"cardID\": 6 }, { \"cardID\": 7 }"));
         LocalGameData.DeckData.FromGSData("deck", GameSparksServer.Document);
         LocalGameData.CurrencyData.FromGSData("balance", GameSparksServer.Document);
         LocalGameData.MetaData.Refresh();
