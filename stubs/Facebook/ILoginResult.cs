@@ -5,7 +5,5 @@ namespace Facebook.Unity
     public interface ILoginResult
     {
         AccessToken AccessToken { get; }
-        string Error { get; }
-        bool Cancelled { get; }
     }
 }

@@ -1,7 +1,7 @@
 // Stand-in for the Facebook SDK for Unity's LoginResult (Facebook.Unity): a successful login.
 namespace Facebook.Unity
 {
-    /// <summary>A login that gave a token: no error, not cancelled.</summary>
+    /// <summary>A login that gave a token.</summary>
     internal class LoginResult : ILoginResult
     {
         public LoginResult(AccessToken token)
@@ -10,7 +10,5 @@ namespace Facebook.Unity
         }
 
         public AccessToken AccessToken { get; }
-        public string Error => null;
-        public bool Cancelled => false;
     }
 }

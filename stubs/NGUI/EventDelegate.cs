@@ -31,12 +31,6 @@ public class EventDelegate
         {
         }
 
-        public Parameter(Object obj, string field)
-        {
-            this.obj = obj;
-            this.field = field;
-        }
-
         public Parameter(object val)
         {
             value = val;
@@ -302,14 +296,5 @@ public class EventDelegate
         {
             list.Add(del);
         }
-    }
-
-    public static bool Remove(List<EventDelegate> list, Callback callback)
-    {
-        if (list == null)
-        {
-            return false;
-        }
-        return list.RemoveAll(d => d != null && d.Matches(callback)) > 0;
     }
 }

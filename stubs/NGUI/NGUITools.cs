@@ -12,29 +12,11 @@ public static class NGUITools
         return parent != null ? Object.Instantiate(prefab, parent.transform, false) : Object.Instantiate(prefab);
     }
 
-    public static GameObject AddChild(GameObject parent)
-    {
-        GameObject go = new GameObject();
-        if (parent != null)
-        {
-            go.transform.SetParent(parent.transform, false);
-        }
-        return go;
-    }
-
     public static void SetActive(GameObject go, bool state)
     {
         if (go != null)
         {
             go.SetActive(state);
-        }
-    }
-
-    public static void Destroy(Object obj)
-    {
-        if (obj != null)
-        {
-            Object.Destroy(obj);
         }
     }
 }

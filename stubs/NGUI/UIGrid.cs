@@ -5,20 +5,13 @@ using UnityEngine;
 
 /// <summary>
 /// A grid. <see cref="Reposition"/> places the active children (in sibling order) in cells of
-/// <see cref="cellWidth"/> x <see cref="cellHeight"/>: the first at the grid's origin, then rightwards (Horizontal) or downwards (Vertical), starting a new line after
-/// <see cref="maxPerLine"/> cells (0 = one line). It repositions on Start and on the next Update after
+/// <see cref="cellWidth"/> x <see cref="cellHeight"/>: the first at the grid's origin, then rightwards, starting a
+/// new row after <see cref="maxPerLine"/> cells (0 = one row). It repositions on Start and on the next Update after
 /// <see cref="repositionNow"/> is set. <see cref="GetChildList"/> gives the active children in order;
 /// <see cref="RemoveChild"/> unparents a child and lays out the rest.
 /// </summary>
 public class UIGrid : MonoBehaviour
 {
-    public enum Arrangement
-    {
-        Horizontal,
-        Vertical,
-    }
-
-    public Arrangement arrangement = Arrangement.Horizontal;
     public int maxPerLine = 0;
     public float cellWidth = 200f;
     public float cellHeight = 200f;
@@ -62,10 +55,8 @@ public class UIGrid : MonoBehaviour
         List<Transform> children = GetChildList();
         for (int i = 0; i < children.Count; i++)
         {
-            int along = maxPerLine > 0 ? i % maxPerLine : i;
-            int line = maxPerLine > 0 ? i / maxPerLine : 0;
-            int col = arrangement == Arrangement.Horizontal ? along : line;
-            int row = arrangement == Arrangement.Horizontal ? line : along;
+            int col = maxPerLine > 0 ? i % maxPerLine : i;
+            int row = maxPerLine > 0 ? i / maxPerLine : 0;
             Transform child = children[i];
             child.localPosition = new Vector3(col * cellWidth, -row * cellHeight, child.localPosition.z);
         }

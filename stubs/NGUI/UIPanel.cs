@@ -1,15 +1,14 @@
-// Stand-in for NGUI's UIPanel: a rectangle that clips its widgets, with alpha, depth and sorting.
+// Stand-in for NGUI's UIPanel: a rectangle that clips its widgets, with alpha and sorting.
 using UnityEngine;
 
 /// <summary>
-/// A panel. Its clip region (<see cref="baseClipRegion"/>: x, y = centre relative to the panel's position,
-/// z, w = width and height) shifted by <see cref="clipOffset"/> is what the panel shows; width, height and
-/// GetViewSize are the clip size. A scroll view scrolls by moving the panel one way and the offset the other.
+/// A panel. Its clip region (x, y = centre relative to the panel's position, z, w = width and height) shifted
+/// by <see cref="clipOffset"/> is what the panel shows; width, height and GetViewSize are the clip size. A scroll
+/// view scrolls by moving the panel one way and the offset the other.
 /// </summary>
 public class UIPanel : UIRect
 {
     [SerializeField] float mAlpha = 1f;
-    [SerializeField] int mDepth = 0;
     [SerializeField] int mSortingOrder = 0;
     [SerializeField] string mSortingLayerName;
     [SerializeField] Vector4 mClipRange = new Vector4(0f, 0f, 300f, 200f);
@@ -22,12 +21,6 @@ public class UIPanel : UIRect
         set { mAlpha = Mathf.Clamp01(value); }
     }
 
-    public int depth
-    {
-        get { return mDepth; }
-        set { mDepth = value; }
-    }
-
     public int sortingOrder
     {
         get { return mSortingOrder; }
@@ -38,12 +31,6 @@ public class UIPanel : UIRect
     {
         get { return mSortingLayerName; }
         set { mSortingLayerName = value; }
-    }
-
-    public Vector4 baseClipRegion
-    {
-        get { return mClipRange; }
-        set { mClipRange = value; }
     }
 
     public Vector2 clipOffset

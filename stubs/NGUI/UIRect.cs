@@ -5,7 +5,7 @@ using UnityEngine;
 /// <summary>
 /// A rectangle of the UI (a widget or a panel). Each side can be anchored to a target: the side sits at
 /// <c>relative</c> (0 = the target's left/bottom, 1 = its right/top) of the target's rectangle plus <c>absolute</c>
-/// pixels. Anchors apply in Update, OnEnable or Start as <see cref="updateAnchors"/> says, and on <see cref="UpdateAnchors"/>.
+/// pixels. Anchors apply on Start, then in Update or OnEnable as <see cref="updateAnchors"/> says, and on <see cref="UpdateAnchors"/>.
 /// Positions are world positions; the engine's transforms carry no scale into positions.
 /// </summary>
 public abstract class UIRect : MonoBehaviour
@@ -18,10 +18,6 @@ public abstract class UIRect : MonoBehaviour
         public float relative;
         public int absolute;
 
-        public AnchorPoint()
-        {
-        }
-
         public AnchorPoint(float relative)
         {
             this.relative = relative;
@@ -32,7 +28,6 @@ public abstract class UIRect : MonoBehaviour
             this.relative = relative;
             this.absolute = Mathf.FloorToInt(absolute + 0.5f);
         }
-
     }
 
     /// <summary>When the anchors are applied on their own.</summary>
@@ -40,7 +35,6 @@ public abstract class UIRect : MonoBehaviour
     {
         OnEnable,
         OnUpdate,
-        OnStart,
     }
 
     public AnchorPoint leftAnchor = new AnchorPoint(0f);

@@ -47,16 +47,6 @@ public abstract class UITweener : MonoBehaviour
         EngineHost.Resetting += () => current = null;
     }
 
-    public float tweenFactor
-    {
-        get { return mFactor; }
-        set
-        {
-            mFactor = Mathf.Clamp01(value);
-            Sample(mFactor, false);
-        }
-    }
-
     void Update()
     {
         float dt = ignoreTimeScale ? Time.unscaledDeltaTime : Time.deltaTime;
@@ -175,17 +165,7 @@ public abstract class UITweener : MonoBehaviour
         EventDelegate.Set(onFinished, del);
     }
 
-    public void SetOnFinished(EventDelegate del)
-    {
-        EventDelegate.Set(onFinished, del);
-    }
-
     public void AddOnFinished(EventDelegate.Callback del)
-    {
-        EventDelegate.Add(onFinished, del);
-    }
-
-    public void AddOnFinished(EventDelegate del)
     {
         EventDelegate.Add(onFinished, del);
     }

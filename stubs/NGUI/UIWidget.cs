@@ -1,29 +1,14 @@
-// Stand-in for NGUI's UIWidget: a sized, coloured rectangle with a depth and a pivot.
+// Stand-in for NGUI's UIWidget: a sized, coloured rectangle with a depth.
 using UnityEngine;
 
 /// <summary>
-/// A widget: width and height in pixels, a depth, a colour (its alpha is the widget's alpha) and a pivot, the
-/// point of the rectangle that sits at the transform's position (the centre by default). State lives in
-/// serialized fields so Instantiate copies it.
+/// A widget: width and height in pixels, a depth and a colour (its alpha is the widget's alpha); the centre of the
+/// rectangle sits at the transform's position (NGUI's default pivot). State lives in serialized fields so
+/// Instantiate copies it.
 /// </summary>
 public class UIWidget : UIRect
 {
-    /// <summary>The point of the rectangle placed at the transform's position.</summary>
-    public enum Pivot
-    {
-        TopLeft,
-        Top,
-        TopRight,
-        Left,
-        Center,
-        Right,
-        BottomLeft,
-        Bottom,
-        BottomRight,
-    }
-
     [SerializeField] protected Color mColor = Color.white;
-    [SerializeField] protected Pivot mPivot = Pivot.Center;
     [SerializeField] protected int mWidth = 100;
     [SerializeField] protected int mHeight = 100;
     [SerializeField] protected int mDepth = 0;
@@ -63,21 +48,6 @@ public class UIWidget : UIRect
         set { mDepth = value; }
     }
 
-    public Pivot pivot
-    {
-        get { return mPivot; }
-        set { mPivot = value; }
-    }
-
-    public Vector2 pivotOffset
-    {
-        get
-        {
-            int i = (int)mPivot;
-            return new Vector2((i % 3) * 0.5f, 1f - (i / 3) * 0.5f);
-        }
-    }
-
     public void SetDimensions(int w, int h)
     {
         width = w;
@@ -88,9 +58,8 @@ public class UIWidget : UIRect
     {
         get
         {
-            Vector2 po = pivotOffset;
             Vector3 p = transform.position;
-            return new Rect(p.x - po.x * mWidth, p.y - po.y * mHeight, mWidth, mHeight);
+            return new Rect(p.x - 0.5f * mWidth, p.y - 0.5f * mHeight, mWidth, mHeight);
         }
     }
 
@@ -98,8 +67,7 @@ public class UIWidget : UIRect
     {
         mWidth = Mathf.Max(0, Mathf.RoundToInt(right - left));
         mHeight = Mathf.Max(0, Mathf.RoundToInt(top - bottom));
-        Vector2 po = pivotOffset;
         Vector3 p = transform.position;
-        transform.position = new Vector3(left + po.x * (right - left), bottom + po.y * (top - bottom), p.z);
+        transform.position = new Vector3(left + 0.5f * (right - left), bottom + 0.5f * (top - bottom), p.z);
     }
 }

@@ -3,10 +3,10 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>State of the connection to Photon.</summary>
-public enum ConnectionState { Disconnected, Connecting, Connected, Disconnecting, InitializingApplication }
+public enum ConnectionState { Disconnected, Connecting, Connected, Disconnecting }
 
 /// <summary>Why a connection failed or dropped.</summary>
-public enum DisconnectCause { ExceptionOnConnect, Exception, DisconnectByServerTimeout, DisconnectByClientTimeout }
+public enum DisconnectCause { DisconnectByClientTimeout }
 
 /// <summary>
 /// PUN's static API on one machine: connecting succeeds and joins the lobby, no random room is ever found,
@@ -33,7 +33,6 @@ public static class PhotonNetwork
     public static bool insideLobby { get; private set; }
     public static Room room { get; private set; }
     public static PhotonPlayer player { get; private set; }
-    public static PhotonPlayer masterClient => room != null ? player : null;
     public static bool isMasterClient => room != null;
     public static PhotonPlayer[] otherPlayers => new PhotonPlayer[0];
 
@@ -53,10 +52,27 @@ public static class PhotonNetwork
         return true;
     }
 
-    public static void Disconnect() => Drop(ConnectionState.Disconnecting, null);
-
     /// <summary>Test control: the network drops. Sends OnConnectionFail (OnFailedToConnectToPhoton while connecting), then OnDisconnectedFromPhoton.</summary>
-    public static void SimulateDisconnect(DisconnectCause cause = DisconnectCause.DisconnectByClientTimeout) => Drop(ConnectionState.Disconnected, cause);
+    public static void SimulateDisconnect(DisconnectCause cause = DisconnectCause.DisconnectByClientTimeout)
+    {
+        if (connectionState == ConnectionState.Disconnected)
+        {
+            return;
+        }
+        string failure = connected ? "OnConnectionFail" : "OnFailedToConnectToPhoton";
+        generation++;
+        connectionState = ConnectionState.Disconnected;
+        insideLobby = false;
+        joining = false;
+        room = null;
+        CleanUp();
+        Later(() =>
+        {
+            connectionState = ConnectionState.Disconnected;
+            Send(failure, cause);
+            Send("OnDisconnectedFromPhoton");
+        });
+    }
 
     public static bool JoinRandomRoom()
     {
@@ -173,30 +189,6 @@ public static class PhotonNetwork
             {
                 action();
             }
-        });
-    }
-
-    private static void Drop(ConnectionState newState, DisconnectCause? cause)
-    {
-        if (connectionState == ConnectionState.Disconnected)
-        {
-            return;
-        }
-        string failure = connected ? "OnConnectionFail" : "OnFailedToConnectToPhoton";
-        generation++;
-        connectionState = newState;
-        insideLobby = false;
-        joining = false;
-        room = null;
-        CleanUp();
-        Later(() =>
-        {
-            connectionState = ConnectionState.Disconnected;
-            if (cause.HasValue)
-            {
-                Send(failure, cause.Value);
-            }
-            Send("OnDisconnectedFromPhoton");
         });
     }
 

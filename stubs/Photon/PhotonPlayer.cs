@@ -10,5 +10,4 @@ public class PhotonPlayer
     }
 
     public int ID { get; internal set; }
-    public bool IsLocal => this == PhotonNetwork.player;
 }

@@ -5,7 +5,7 @@ using System.Runtime.ExceptionServices;
 using UnityEngine;
 
 /// <summary>Who an RPC goes to.</summary>
-public enum PhotonTargets { All, Others, MasterClient, AllBuffered, OthersBuffered, AllViaServer, AllBufferedViaServer }
+public enum PhotonTargets { All, Others, AllBuffered, OthersBuffered }
 
 /// <summary>
 /// Network identity of a GameObject. RPC (in a room) runs at once the [PunRPC] method of that name on each
@@ -18,7 +18,6 @@ public class PhotonView : MonoBehaviour
 
     public int viewID { get => mViewID; set => mViewID = value; }
     public int ownerId { get => mOwnerId; set => mOwnerId = value; }
-    public PhotonPlayer owner => ownerId == PhotonNetwork.player.ID ? PhotonNetwork.player : null;
 
     // A scene view (owner 0) belongs to the master client.
     public bool isMine => ownerId == PhotonNetwork.player.ID || (ownerId == 0 && PhotonNetwork.isMasterClient);

@@ -4,7 +4,5 @@ public class TypedLobby
 {
     private static readonly TypedLobby defaultLobby = new TypedLobby();
 
-    public string Name = "";
-
     public static TypedLobby Default => defaultLobby;
 }

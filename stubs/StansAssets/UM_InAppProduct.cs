@@ -1,5 +1,5 @@
 // Stand-in for Stan's Assets Ultimate Mobile's UM_InAppProduct: a product of the store.
-/// <summary>A store product; LocalizedPrice is empty until the store (a test) gives one.</summary>
+/// <summary>A store product; LocalizedPrice is empty (no store gives one here).</summary>
 public class UM_InAppProduct
 {
     public UM_InAppProduct(string id)
@@ -9,5 +9,5 @@ public class UM_InAppProduct
     }
 
     public string id { get; private set; }
-    public string LocalizedPrice { get; internal set; }
+    public string LocalizedPrice { get; private set; }
 }

@@ -3,8 +3,8 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Products and purchase client of a billing service that answers unpaid. Test controls (cleared by
-/// EngineHost.Reset): PayNextPurchase (the next purchase of that product is paid), SetLocalizedPrice.
+/// Products and purchase client of a billing service that answers unpaid. Test control (cleared by
+/// EngineHost.Reset): PayNextPurchase (the next purchase of that product is paid).
 /// </summary>
 public static class UM_InAppPurchaseManager
 {
@@ -29,8 +29,6 @@ public static class UM_InAppPurchaseManager
     }
 
     public static void PayNextPurchase(string productId) => toPay.Add(productId);
-
-    public static void SetLocalizedPrice(string productId, string price) => GetProductById(productId).LocalizedPrice = price;
 
     internal static bool TakePayment(string productId) => toPay.Remove(productId);
 

@@ -4,5 +4,4 @@ namespace UnityEngine;
 /// <summary>An asynchronous operation, done at once; yielding it waits a frame.</summary>
 public class AsyncOperation : YieldInstruction
 {
-    public float progress => 1f;
 }

@@ -21,7 +21,6 @@ public sealed class Coroutine : YieldInstruction
     internal static readonly List<Coroutine> sRunning = new List<Coroutine>();
 
     internal readonly MonoBehaviour mOwner;
-    internal readonly IEnumerator mRoutine;
     internal readonly string mMethodName;
     readonly Stack<IEnumerator> mStack = new Stack<IEnumerator>();
     readonly List<Coroutine> mWaiters = new List<Coroutine>();
@@ -33,7 +32,6 @@ public sealed class Coroutine : YieldInstruction
     Coroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
     {
         mOwner = owner;
-        mRoutine = routine;
         mMethodName = methodName;
         mStack.Push(routine);
     }

@@ -201,11 +201,6 @@ public static class EngineHost
         sInvokes.RemoveAll(i => i.owner == owner && (method is null || i.method == method));
     }
 
-    internal static bool IsInvoking(MonoBehaviour owner, string method)
-    {
-        return sInvokes.Exists(i => i.owner == owner && (method is null || i.method == method));
-    }
-
     // ---- object registry ----
 
     internal static void Register(GameObject go) => sObjects.Add(go);

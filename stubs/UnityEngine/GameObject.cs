@@ -36,8 +36,6 @@ public sealed class GameObject : Object
     // A live object is in the scene: neither destroyed nor under a prefab asset root.
     internal bool IsLive => !mDestroyed && !mTransform.root.gameObject.mAssetRoot;
 
-    public bool CompareTag(string tag) => this.tag == tag;
-
     public void SetActive(bool value)
     {
         if (mActiveSelf != value && !mDestroyed)
@@ -51,16 +49,6 @@ public sealed class GameObject : Object
 
     public Component AddComponent(Type componentType)
     {
-        foreach (RequireComponent req in componentType.GetCustomAttributes(typeof(RequireComponent), true))
-        {
-            foreach (Type t in new[] { req.m_Type0, req.m_Type1 })
-            {
-                if (t is not null && GetComponent(t) is null)
-                {
-                    AddComponent(t);
-                }
-            }
-        }
         var c = (Component)Activator.CreateInstance(componentType, true);
         c.Attach(this);
         mComponents.Add(c);
@@ -126,25 +114,10 @@ public sealed class GameObject : Object
 
     public void SendMessage(string methodName, object value) => SendMessage(methodName, value, SendMessageOptions.RequireReceiver);
 
-    public void SendMessage(string methodName, SendMessageOptions options) => SendMessage(methodName, null, options);
-
-    public void SendMessage(string methodName, object value, SendMessageOptions options) => Deliver(methodName, value, options, false);
-
-    public void BroadcastMessage(string methodName) => BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver);
-
-    public void BroadcastMessage(string methodName, object parameter) => BroadcastMessage(methodName, parameter, SendMessageOptions.RequireReceiver);
-
-    public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options) => Deliver(methodName, parameter, options, true);
-
-    // Inactive objects get no message; a message nobody receives is logged as an error when required.
-    void Deliver(string methodName, object value, SendMessageOptions options, bool children)
+    // An inactive object gets no message; a message nobody receives is logged as an error when required.
+    public void SendMessage(string methodName, object value, SendMessageOptions options)
     {
-        bool received = false;
-        foreach (GameObject go in children ? EngineHost.Tree(this) : new List<GameObject> { this })
-        {
-            received |= EngineHost.Send(go, methodName, value);
-        }
-        if (!received && options == SendMessageOptions.RequireReceiver && IsLive && activeInHierarchy)
+        if (!EngineHost.Send(this, methodName, value) && options == SendMessageOptions.RequireReceiver && IsLive && activeInHierarchy)
         {
             Debug.LogError("SendMessage " + methodName + " has no receiver on " + name);
         }

@@ -28,17 +28,9 @@ public class MonoBehaviour : Behaviour
 
     public void StopCoroutine(string methodName) => Coroutine.StopWhere(c => c.mOwner == this && c.mMethodName == methodName);
 
-    public void StopCoroutine(IEnumerator routine) => Coroutine.StopWhere(c => c.mOwner == this && c.mRoutine == routine);
-
-    public void StopCoroutine(Coroutine routine) => Coroutine.StopWhere(c => c.mOwner == this && c == routine);
-
     public void StopAllCoroutines() => Coroutine.StopWhere(c => c.mOwner == this);
 
     public void Invoke(string methodName, float time) => EngineHost.AddInvoke(this, methodName, time, 0f);
 
     public void InvokeRepeating(string methodName, float time, float repeatRate) => EngineHost.AddInvoke(this, methodName, time, repeatRate);
-
-    public bool IsInvoking() => EngineHost.IsInvoking(this, null);
-
-    public bool IsInvoking(string methodName) => EngineHost.IsInvoking(this, methodName);
 }

@@ -66,8 +66,6 @@ public class Object
 
     public static Object Instantiate(Object original) => ObjectCloner.Clone(original, null, false, null);
 
-    public static Object Instantiate(Object original, Transform parent) => ObjectCloner.Clone(original, parent, false, null);
-
     public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace)
     {
         return ObjectCloner.Clone(original, parent, instantiateInWorldSpace, null);
@@ -78,14 +76,7 @@ public class Object
         return ObjectCloner.Clone(original, null, false, (position, rotation));
     }
 
-    public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent)
-    {
-        return ObjectCloner.Clone(original, parent, false, (position, rotation));
-    }
-
     public static T Instantiate<T>(T original) where T : Object => (T)Instantiate((Object)original);
-
-    public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Instantiate((Object)original, parent);
 
     public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object
     {
@@ -102,6 +93,4 @@ public class Object
     public static Object FindObjectOfType(Type type) => EngineHost.FindAll(type, false).FirstOrDefault();
 
     public static T[] FindObjectsOfType<T>() where T : Object => EngineHost.FindAll(typeof(T), false).Cast<T>().ToArray();
-
-    public static Object[] FindObjectsOfType(Type type) => EngineHost.FindAll(type, false).ToArray();
 }

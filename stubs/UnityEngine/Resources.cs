@@ -36,11 +36,7 @@ public static class Resources
 
     public static Object Load(string path, Type systemTypeInstance) => Find(path, systemTypeInstance, false).FirstOrDefault();
 
-    public static T Load<T>(string path) where T : Object => (T)Load(path, typeof(T));
-
     public static Object[] LoadAll(string path, Type systemTypeInstance) => Find(path, systemTypeInstance, true).ToArray();
-
-    public static T[] LoadAll<T>(string path) where T : Object => Find(path, typeof(T), true).Cast<T>().ToArray();
 
     public static AsyncOperation UnloadUnusedAssets() => new AsyncOperation();
 }

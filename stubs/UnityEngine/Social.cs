@@ -15,8 +15,6 @@ public static class Social
     public sealed class LocalUser : ILocalUser
     {
         public bool authenticated { get; private set; }
-        public string userName => authenticated ? "Player" : "";
-        public string id => authenticated ? "local-player-1" : "";
 
         public void Authenticate(Action<bool> callback)
         {

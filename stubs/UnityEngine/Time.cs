@@ -10,7 +10,6 @@ public static class Time
     static float sDeltaTime;
     static float sUnscaledDeltaTime;
 
-    public static float time => (float)sTime;
     public static float deltaTime => sDeltaTime;
     public static float unscaledDeltaTime => sUnscaledDeltaTime;
     public static float timeScale { get; set; } = 1f;

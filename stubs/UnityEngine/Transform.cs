@@ -44,17 +44,9 @@ public class Transform : Component, IEnumerable
         set { localRotation = Quaternion.Euler(value); }
     }
 
-    public Vector3 eulerAngles
-    {
-        get { return rotation.eulerAngles; }
-        set { rotation = Quaternion.Euler(value); }
-    }
-
     public void Rotate(Vector3 eulers) => localRotation *= Quaternion.Euler(eulers);
 
     public Vector3 TransformPoint(Vector3 position) => this.position + position;
-
-    public Vector3 InverseTransformPoint(Vector3 position) => position - this.position;
 
     public void SetParent(Transform parent) => SetParent(parent, true);
 

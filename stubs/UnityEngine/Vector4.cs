@@ -20,7 +20,5 @@ public struct Vector4
         this.w = w;
     }
 
-    public static Vector4 zero => new Vector4(0f, 0f, 0f, 0f);
-
     public override string ToString() => $"({x:F1}, {y:F1}, {z:F1}, {w:F1})";
 }

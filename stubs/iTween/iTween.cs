@@ -13,28 +13,10 @@ public class iTween : MonoBehaviour
 {
     public enum EaseType
     {
-        easeInQuad,
         easeOutQuad,
-        easeInOutQuad,
-        easeInCubic,
-        easeOutCubic,
-        easeInOutCubic,
-        easeInQuart,
-        easeOutQuart,
-        easeInOutQuart,
-        easeInSine,
-        easeOutSine,
-        easeInOutSine,
-        easeInExpo,
         easeOutExpo,
-        easeInOutExpo,
-        easeInCirc,
         easeOutCirc,
-        easeInOutCirc,
         easeInBack,
-        easeOutBack,
-        easeInOutBack,
-        linear,
     }
 
     enum Kind
@@ -199,16 +181,11 @@ public class iTween : MonoBehaviour
     static float Ease(EaseType type, float t)
     {
         string name = type.ToString();
-        if (name.StartsWith("easeInOut", StringComparison.Ordinal))
-        {
-            string family = name.Substring(9);
-            return t < 0.5f ? EaseIn(family, 2f * t) * 0.5f : 1f - EaseIn(family, 2f - 2f * t) * 0.5f;
-        }
         if (name.StartsWith("easeOut", StringComparison.Ordinal))
         {
             return 1f - EaseIn(name.Substring(7), 1f - t);
         }
-        return name.StartsWith("easeIn", StringComparison.Ordinal) ? EaseIn(name.Substring(6), t) : t;
+        return EaseIn(name.Substring(6), t);
     }
 
     static float EaseIn(string family, float t)
@@ -217,12 +194,6 @@ public class iTween : MonoBehaviour
         {
             case "Quad":
                 return t * t;
-            case "Cubic":
-                return t * t * t;
-            case "Quart":
-                return t * t * t * t;
-            case "Sine":
-                return 1f - MathF.Cos(t * MathF.PI * 0.5f);
             case "Expo":
                 return t <= 0f ? 0f : MathF.Pow(2f, 10f * (t - 1f));
             case "Circ":

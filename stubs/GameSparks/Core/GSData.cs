@@ -81,11 +81,6 @@ namespace GameSparks.Core
             return IsNumber(Get(key)) ? Convert.ToDouble(Get(key), CultureInfo.InvariantCulture) : (double?)null;
         }
 
-        public float? GetFloat(string key)
-        {
-            return IsNumber(Get(key)) ? Convert.ToSingle(Get(key), CultureInfo.InvariantCulture) : (float?)null;
-        }
-
         public bool? GetBoolean(string key)
         {
             return Get(key) is bool ? (bool)Get(key) : (bool?)null;

@@ -24,11 +24,6 @@ namespace GameSparks.Core
             get { return response.ContainsKey("error"); }
         }
 
-        public GSData Errors
-        {
-            get { return response.GetGSData("error"); }
-        }
-
         public GSData ScriptData
         {
             get { return response.GetGSData("scriptData"); }

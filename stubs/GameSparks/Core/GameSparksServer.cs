@@ -77,23 +77,18 @@ namespace GameSparks.Core
         /// Awards an achievement: marks it earned in the list, credits its currency awards the first time,
         /// and sends AchievementEarnedMessage to the listener on the next frame.
         /// </summary>
-        public static void PushAchievementEarned(string shortCode, string name = null)
+        public static void PushAchievementEarned(string shortCode)
         {
             GSData achievement = List(Document, "achievements").FirstOrDefault(x => x.GetString("shortCode") == shortCode);
-            if (achievement != null)
+            if (achievement != null && achievement.GetBoolean("earned") != true && Document.ContainsKey("balance"))
             {
-                name = name ?? achievement.GetString("name");
-                if (achievement.GetBoolean("earned") != true && Document.ContainsKey("balance"))
-                {
-                    achievement.BaseData["earned"] = true;
-                    GSData awards = achievement.GetGSData("currencyAwards") ?? new GSData();
-                    Give(Currencies.Select(x => awards.GetLong(x) ?? 0).ToArray());
-                }
+                achievement.BaseData["earned"] = true;
+                GSData awards = achievement.GetGSData("currencyAwards") ?? new GSData();
+                Give(Currencies.Select(x => awards.GetLong(x) ?? 0).ToArray());
             }
             var message = new GSData();
             message.BaseData["@class"] = ".AchievementEarnedMessage";
             message.BaseData["achievementShortCode"] = shortCode;
-            message.BaseData["achievementName"] = name;
             EngineHost.Post(() =>
             {
                 if (AchievementEarnedMessage.Listener != null)
@@ -132,7 +127,7 @@ namespace GameSparks.Core
             GSData body;
             try
             {
-                body = GS.Available ? Handle(request) : Error("error", "timeout");
+                body = Handle(request);
             }
             catch (Refusal refusal)
             {
@@ -156,12 +151,10 @@ namespace GameSparks.Core
                 case "LogEventRequest":
                     return Event(request.EventKey, a);
                 case "DeviceAuthenticationRequest":
-                    return Authenticate(a.ContainsKey("displayName") ? Text(a, "displayName") : null);
+                    return Authenticate();
                 case "FacebookConnectRequest":
                     Text(a, "accessToken");
-                    return Authenticate(null);
-                case "AccountDetailsRequest":
-                    return Body("userId", Document.GetString("userId"), "displayName", Document.GetString("displayName"));
+                    return Authenticate();
                 case "ChangeUserDetailsRequest":
                     Document.BaseData["displayName"] = Text(a, "displayName");
                     return new GSData();
@@ -230,21 +223,14 @@ namespace GameSparks.Core
             }
         }
 
-        static GSData Authenticate(string displayName)
+        static GSData Authenticate()
         {
-            bool newPlayer = Document.GetString("userId") == null;
-            if (newPlayer)
+            if (Document.GetString("userId") == null)
             {
                 Document.BaseData["userId"] = Guid.NewGuid().ToString("N").Substring(0, 24);
             }
-            if (displayName != null && Document.GetString("displayName") == null)
-            {
-                Document.BaseData["displayName"] = displayName;
-            }
             GS.Authenticated = true;
-            string userId = Document.GetString("userId");
-            return Body("userId", userId, "displayName", Document.GetString("displayName"),
-                "authToken", "token-" + userId, "newPlayer", newPlayer);
+            return Body("userId", Document.GetString("userId"), "displayName", Document.GetString("displayName"));
         }
 
         static GSData BuyGoods(string signature, string signedData)

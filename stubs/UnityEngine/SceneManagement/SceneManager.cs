@@ -6,14 +6,13 @@ using UnityEngine.Events;
 namespace UnityEngine.SceneManagement;
 
 /// <summary>
-/// Scene loading. LoadScene is processed at the start of the next frame: a single load destroys every live root not
+/// Scene loading. LoadScene is processed at the start of the next frame: a load destroys every live root not
 /// kept with DontDestroyOnLoad, runs the scene's builder (Awake/OnEnable deferred until it returns), then raises
 /// sceneLoaded; the new objects get Start in that same frame.
 /// </summary>
 public static class SceneManager
 {
     static readonly Dictionary<string, Action> sBuilders = new Dictionary<string, Action>();
-    static readonly List<string> sOrder = new List<string>();
     static readonly List<(string name, LoadSceneMode mode)> sPending = new List<(string, LoadSceneMode)>();
     static readonly List<Scene> sLoaded = new List<Scene>();
     static Scene sActive;
@@ -29,17 +28,7 @@ public static class SceneManager
 
     public static void LoadScene(string sceneName, LoadSceneMode mode) => sPending.Add((sceneName, mode));
 
-    public static void LoadScene(int sceneBuildIndex) => LoadScene(sceneBuildIndex < sOrder.Count ? sOrder[sceneBuildIndex] : "#" + sceneBuildIndex);
-
-    // The build index of a scene is the order its builder was registered in.
-    internal static void Register(string name, Action build)
-    {
-        if (!sOrder.Contains(name))
-        {
-            sOrder.Add(name);
-        }
-        sBuilders[name] = build;
-    }
+    internal static void Register(string name, Action build) => sBuilders[name] = build;
 
     internal static void ProcessPending()
     {
@@ -47,17 +36,11 @@ public static class SceneManager
         sPending.Clear();
         foreach (var (name, mode) in pending)
         {
-            if (mode == LoadSceneMode.Single)
-            {
-                EngineHost.DestroySceneObjects();
-                sLoaded.Clear();
-            }
+            EngineHost.DestroySceneObjects();
+            sLoaded.Clear();
             var scene = new Scene(name, ++sHandles);
             sLoaded.Add(scene);
-            if (mode == LoadSceneMode.Single)
-            {
-                sActive = scene;
-            }
+            sActive = scene;
             EngineHost.Defer(() =>
             {
                 if (sBuilders.TryGetValue(name, out Action build))
@@ -76,7 +59,6 @@ public static class SceneManager
     internal static void Clear()
     {
         sBuilders.Clear();
-        sOrder.Clear();
         sPending.Clear();
         sLoaded.Clear();
         sActive = default;

@@ -3,11 +3,9 @@ using System;
 
 namespace UnityEngine.SocialPlatforms;
 
-/// <summary>The local player: signs in and reports who it is.</summary>
+/// <summary>The local player: signs in.</summary>
 public interface ILocalUser
 {
     void Authenticate(Action<bool> callback);
     bool authenticated { get; }
-    string userName { get; }
-    string id { get; }
 }

@@ -22,10 +22,5 @@ namespace GameSparks.Api.Messages
         {
             get { return BaseData.GetString("achievementShortCode"); }
         }
-
-        public string AchievementName
-        {
-            get { return BaseData.GetString("achievementName"); }
-        }
     }
 }

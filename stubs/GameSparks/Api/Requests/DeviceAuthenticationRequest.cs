@@ -13,10 +13,5 @@ namespace GameSparks.Api.Requests
             : base("DeviceAuthenticationRequest", data => new AuthenticationResponse(data))
         {
         }
-
-        public DeviceAuthenticationRequest SetDisplayName(string displayName)
-        {
-            return Set("displayName", displayName);
-        }
     }
 }

@@ -35,10 +35,5 @@ namespace GameSparks.Api.Requests
         {
             return Set(key, value == null ? null : new List<int>(value));
         }
-
-        public LogEventRequest SetEventAttribute(string key, GSData value)
-        {
-            return Set(key, value);
-        }
     }
 }

@@ -4,7 +4,7 @@ using GameSparks.Core;
 namespace GameSparks.Api.Responses
 {
     /// <summary>
-    /// The signed-in player's id, name, token and whether the player was just created.
+    /// The signed-in player's id and name.
     /// </summary>
     public class AuthenticationResponse : GSTypedResponse
     {
@@ -21,16 +21,6 @@ namespace GameSparks.Api.Responses
         public string DisplayName
         {
             get { return BaseData.GetString("displayName"); }
-        }
-
-        public string AuthToken
-        {
-            get { return BaseData.GetString("authToken"); }
-        }
-
-        public bool? NewPlayer
-        {
-            get { return BaseData.GetBoolean("newPlayer"); }
         }
     }
 }
