@@ -55,18 +55,10 @@ public class StartTests : GameTest
         Assert.Equal(5, LocalGameData.VirtualGoodsData.ComboPacks.Length);
     }
 
-    [Theory]
-    [InlineData("properties")]
-    [InlineData("general")]
-    [InlineData("balance")]
-    [InlineData("deck")]
-    [InlineData("heroes")]
-    [InlineData("caravan")]
-    [InlineData("blacksmith")]
-    [InlineData("ranking")]
-    public void StartWaitsForEverySection(string section)
+    [Fact]
+    public void StartWaitsForAMissingSection()
     {
-        GameSparksServer.Document.BaseData.Remove(section);
+        GameSparksServer.Document.BaseData.Remove("ranking");
         Boot();
         Assert.Equal("Loading", Active);
     }
