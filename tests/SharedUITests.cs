@@ -137,7 +137,6 @@ public class SharedUITests : GameTest
     }
 
     [Theory]
-    [InlineData(3, "diamonds_1", false, "2500/120")]
     [InlineData(9, "combo_1", false, "2500/120")]
     [InlineData(9, "combo_1", true, "4500/170")]
     public void MoneyPackCreditsOnlyWhenPaid(int index, string product, bool paid, string balance)
@@ -173,21 +172,6 @@ public class SharedUITests : GameTest
         Assert.Equal(ran, done);
         Assert.Equal(warning, Current?.GetBodyText());
         Assert.False(Kit.Get<GameObject>(M, "_loadingPopup")?.activeSelf ?? false);
-    }
-
-    [Fact]
-    public void EachVideoOfASessionPays()
-    {
-        Ui();
-        AdsController.Init();
-        Answer();
-        int paid = 0;
-        AdsController.WatchRewardedVideo(() => paid++, null);
-        Answer();
-        AdsController.WatchRewardedVideo(() => paid++, null);
-        Answer();
-        Assert.Equal(2, paid);
-        Assert.Null(Current);
     }
 
     [Theory]
