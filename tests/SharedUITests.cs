@@ -174,6 +174,21 @@ public class SharedUITests : GameTest
         Assert.False(Kit.Get<GameObject>(M, "_loadingPopup")?.activeSelf ?? false);
     }
 
+    [Fact]
+    public void EachVideoOfASessionPays()
+    {
+        Ui();
+        AdsController.Init();
+        Answer();
+        int paid = 0;
+        AdsController.WatchRewardedVideo(() => paid++, null);
+        Answer();
+        AdsController.WatchRewardedVideo(() => paid++, null);
+        Answer();
+        Assert.Equal(2, paid);
+        Assert.Null(Current);
+    }
+
     [Theory]
     [InlineData("posBtn", "video")]
     [InlineData("negBtn", "coin")]
