@@ -133,6 +133,21 @@ public class DataModelTests : GameTest
         Doc("deck").BaseData["selectedDeck"] = 1;
         deck.FromGSData("deck", GameSparksServer.Document);
         Assert.Equal(1.5f, deck.GetCurrentDeckAverageLevel());
+        Doc("deck").BaseData["selectedDeck"] = 2;
+        deck.FromGSData("deck", GameSparksServer.Document);
+        Assert.Equal(0f, deck.GetCurrentDeckAverageLevel());
+    }
+
+    [Fact]
+    public void TeamAverageLevelSkipsEmptySlots()
+    {
+        var heroes = LocalGameData.HeroData;
+        Assert.Equal(0, heroes.GetCurrentHeroTeamAverageLevel());
+        Doc("heroes").BaseData["selectedIndexes"] = new List<object> { 0, -1, 1, -1, -1, 2 };
+        heroes.Refresh();
+        Answer();
+
+        Assert.Equal(1, heroes.GetCurrentHeroTeamAverageLevel());
     }
 
     [Theory]
@@ -159,7 +174,7 @@ public class DataModelTests : GameTest
     [InlineData(3, 1)]
     [InlineData(4, 2)]
     [InlineData(254, 50)]
-    [InlineData(255, 0)]
+    [InlineData(255, 50)]
     public void RankingFromStars(int stars, int ranking)
     {
         Ranking(GSData.Parse("{\"data\":{\"stars\":" + stars + ",\"lastWin\":false,\"matchesWon\":0}}"));

@@ -51,7 +51,7 @@ namespace Game.Backend.DataModels
                     }
                     else
                     {
-                        Debug.Log(response.ScriptData.JSON);
+                        Debug.Log(response.JSONString);
                     }
                 });
         }

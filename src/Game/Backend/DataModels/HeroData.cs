@@ -97,7 +97,7 @@ namespace Game.Backend.DataModels
 
 		public Int32 GetCurrentHeroTeamAverageLevel()
 		{
-			return (Int32)SelectedIndexes.Select(x => GetCurrentLevel(AllHeroes[x].HeroID)).Average();
+			return (Int32)SelectedIndexes.Where(x => x != -1).Select(x => GetCurrentLevel(AllHeroes[x].HeroID)).DefaultIfEmpty().Average();
 		}
 
 		public void FromGSData(string key, GSData gsData)

@@ -23,7 +23,7 @@ namespace Game.Backend.DataModels
                     }
                 }
 
-                return 0;
+                return this.requiredStars.Length - 1;
             } }
 
         public Boolean WinCheck { get; private set; }
