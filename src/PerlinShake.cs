@@ -21,14 +21,20 @@ public class PerlinShake : MonoBehaviour
 
     public float magnitude = 0.1f;
 
+    Vector3 originalCamPos;
+    bool shaking = false;
+
     public void PlayShake(float newDuration = 0.5f, float newSpeed = 1f, float newMagnitude = 0.1f)
     {
         this.duration = newDuration;
         this.speed = newSpeed;
         this.magnitude = newMagnitude;
 
-        // A new shake restarts from scratch; because the interrupted coroutine never restores its
-        // position, the camera may start from a shifted spot.
+        // A new shake restarts from scratch; the interrupted one's starting position is put back first.
+        if (shaking)
+        {
+            m_camera.transform.localPosition = originalCamPos;
+        }
         StopAllCoroutines();
         StartCoroutine("Shake");
     }
@@ -42,7 +48,8 @@ public class PerlinShake : MonoBehaviour
     {
         float elapsed = 0.0f;
 
-        Vector3 originalCamPos = m_camera.transform.localPosition;
+        originalCamPos = m_camera.transform.localPosition;
+        shaking = true;
 
         // A random offset into the noise field keeps shakes from repeating.
         float randomStart = Random.Range(-1000.0f, 1000.0f);
@@ -74,7 +81,9 @@ public class PerlinShake : MonoBehaviour
             yield return null;
         }
 
-        // The exact starting position is restored only when the coroutine finishes.
+        // The exact starting position is restored when the coroutine finishes (or a new shake
+        // interrupts it).
         m_camera.transform.localPosition = originalCamPos;
+        shaking = false;
     }
 }

@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using GameSparks.Core;
 using com.zaltelio.standards;
@@ -26,18 +27,26 @@ public class RewardsHandler : MonoBehaviour
     [SerializeField]
     private string _contractCompleteSpriteName = "folha arrancada";
 
+    // each slot's sprite name and widget colours as the scene set them, put back on every rebuild
+    private string[] _slotSpriteNames;
+    private readonly Dictionary<UIWidget, Color> _slotColors = new Dictionary<UIWidget, Color>();
+
     #region INIT
+
+    private void OnEnable()
+    {
+        // Started by name on each activation, so that OnDisable can stop it and a reactivated
+        // screen keeps its timer and daily refresh going.
+        StartCoroutine("WaitUpdateTime");
+    }
 
     private void OnDisable()
     {
-        // Stopping by name does not stop a coroutine started from the IEnumerator in Start, so the
-        // loop can keep running.
         StopCoroutine("WaitUpdateTime");
     }
 
     private void Start()
     {
-        StartCoroutine(WaitUpdateTime());
         CheckRewards();
         nameLabel.text = LocalGameData.PersonalData.PlayerName;
 
@@ -73,8 +82,26 @@ public class RewardsHandler : MonoBehaviour
     {
         // The track has a fixed size of 8, so rewards, rewardsLabels and RewardsResources need at
         // least 8 entries.
+        if (_slotSpriteNames == null)
+        {
+            _slotSpriteNames = rewards.Select(x => x.GetComponent<UISprite>().spriteName).ToArray();
+            foreach (var item in rewards.SelectMany(x => x.GetComponentsInChildren<UIWidget>(true)))
+            {
+                _slotColors[item] = item.color;
+            }
+        }
         for (int i = 0; i < 8; i++)
         {
+            // A refresh can change the win count, so the slot first goes back to how the scene set it.
+            rewards[i].GetComponent<UISprite>().spriteName = _slotSpriteNames[i];
+            for (int index = 0; index < rewards[i].transform.childCount; index++)
+            {
+                rewards[i].transform.GetChild(index).gameObject.SetActive(true);
+            }
+            foreach (var item in rewards[i].GetComponentsInChildren<UIWidget>(true))
+            {
+                item.color = _slotColors[item];
+            }
             // assing the value in the correct currency (diamon for id: 3,5,7)
             rewardsLabels[i].text = ((i == 3) || (i == 5) || (i == 7)) ? LocalGameData.CurrencyData.GetCalculatedBonus(LocalGameData.GeneralData.RewardsResources[i].Diamond).ToString() : LocalGameData.CurrencyData.GetCalculatedBonus(LocalGameData.GeneralData.RewardsResources[i].Gold).ToString();
             // Slots below RewardsWin are claimed, the slot equal to it is the next one and keeps
@@ -134,9 +161,9 @@ public class RewardsHandler : MonoBehaviour
         else
         {
             int minutes = remainingTime.Minutes;
-            // A partial minute is shown as 1, so 0h 0m 40s shows 00:01 rather than 00:00. Days are
-            // not shown, so the interval is assumed to be under 24 h.
-            if (remainingTime.Minutes == 0) minutes = 1;
+            // A partial last minute is shown as 1, so 0h 0m 40s shows 00:01 rather than 00:00. Days
+            // are not shown, so the interval is assumed to be under 24 h.
+            if (remainingTime.Hours == 0 && remainingTime.Minutes == 0) minutes = 1;
             rewardTime.text = string.Format("{0:00}:{1:00}", remainingTime.Hours, minutes);
         }
     }

@@ -336,7 +336,16 @@ public class SharedUITests : GameTest
         var track = Rewards();
         Assert.Equal("55 82 110 5 165 11 275 22", string.Join(" ", Kit.Get<UILabel[]>(track, "rewardsLabels").Select(l => l.text)));
         Assert.Equal("Claimed Claimed Next Grey Grey Grey Grey Grey ", Slots(track));
-        Assert.Equal("23:01", Texts(track, "rewardTime"));
+        Assert.Equal("23:00", Texts(track, "rewardTime"));
+
+        Doc("general").BaseData["rewardsLastRefresh"] = DateTime.UtcNow.AddDays(-2).ToString("o");
+        GeneralData.Refresh();
+        Answer();
+        Doc("general").BaseData["rewardsWin"] = 0;
+        track.gameObject.SetActive(false);
+        track.gameObject.SetActive(true);
+        Answer();
+        Assert.Equal("Next Grey Grey Grey Grey Grey Grey Grey ", Slots(track));
     }
 
     [Theory]

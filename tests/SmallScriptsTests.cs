@@ -115,7 +115,7 @@ public class SmallScriptsTests : GameTest
         EngineHost.RunFrames(7);
         Assert.NotEqual(restarted, cam.localPosition);
         EngineHost.RunFrames(5);
-        Assert.Equal(restarted, cam.localPosition);
+        Assert.Equal(start, cam.localPosition);
     }
 
     [Theory]
