@@ -60,6 +60,7 @@ public class SimpleMatchMaker : MonoBehaviour
         timeCount = this.timeToFindOponent;
         matchmakingPanel.SetActive(true);
         onPopupCanceled += Disconnect;
+        onConnectionFailed += OnConnectionFailed;
 
         // Both handlers are added and never removed, so this component must live as long as the
         // MatchFSM it subscribes to.
@@ -250,7 +251,7 @@ public class SimpleMatchMaker : MonoBehaviour
     {
         this.popup.gameObject.SetActive(true);
         this.popup.Warning(onConnectionFailed, cause.ToString(), "Ok");
-        this.popup.ToggleButton(false);
+        this.popup.ToggleButton(true);
     }
 
     /// <summary>

@@ -157,10 +157,10 @@ public class VictoryShowdown : MonoBehaviour
     {
         HideAdButtons();
 
-        // The doubled amount is added on top of the base already paid. Example: 20 base becomes
-        // 40, giving 60 in total.
-        goldReward *= 2;
+        // The base already paid is added once more, so the total is doubled. Example: 20 base and
+        // 20 more, giving 40 in total, which the labels show.
         LocalGameData.CurrencyData.AddGold(goldReward);
+        goldReward *= 2;
         StartCoroutine(CoinsAnim(goldReward));
     }
 

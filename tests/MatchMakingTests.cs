@@ -97,6 +97,11 @@ public class MatchMakingTests : GameTest
         EngineHost.RunSeconds(mm.timeToFindOponent + 1);
         Assert.Equal("matchmaking_found", mm.popup.GetBodyText());
         Assert.Empty(EngineHost.Exceptions);
+
+        mm.OnFailedToConnectToPhoton(DisconnectCause.DisconnectByClientTimeout);
+        Click(Kit.Get<UIButton>(mm.popup, "posBtn"));
+        EngineHost.RunFrames(1);
+        Assert.Equal("MainScreen", SceneManager.GetActiveScene().name);
     }
 
     [Fact]

@@ -36,7 +36,7 @@ public class MatchResultTests : GameTest
     static string[] Tracked => FirebaseAnalytics.Events.Select(e => e.name).Where(n => n.StartsWith("MATCH_RESULT")).ToArray();
 
     [Fact]
-    public void VictoryPaysTheBonusAndTheAdPaysItDoubledAgain()
+    public void VictoryPaysTheBonusAndTheAdDoublesIt()
     {
         result.OpponentLeft();
         Assert.True(result.opponentLeftWarning.activeSelf);
@@ -55,7 +55,7 @@ public class MatchResultTests : GameTest
         result.WatchAd();
         EngineHost.RunSeconds(1.7f);
         Assert.False(ad.activeSelf);
-        Assert.Equal(("44", 2566), (CoinLabel, ServerGold));
+        Assert.Equal(("44", 2544), (CoinLabel, ServerGold));
         Assert.Empty(EngineHost.Exceptions);
     }
 
