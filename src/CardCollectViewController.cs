@@ -85,6 +85,7 @@ public class CardCollectViewController : BlacksmithElement
 					LocalGameData.CurrencyData.FromGSData ("balance", x.ScriptData);
 					LocalGameData.BlacksmithData.FromGSData ("blacksmith", x.ScriptData);
 					LocalGameData.DeckData.FromGSData ("deck", x.ScriptData);
+					GamePlatform.SubmitScore ("MOST_CARDS_LEADERBOARD_ID", LocalGameData.DeckData.TotalCardsList.Length);
 
 					// Lazy query; it runs again on each later use, including Any, ToList and
 					// StoreNewCards.
@@ -99,11 +100,10 @@ public class CardCollectViewController : BlacksmithElement
 					SetForgeIdleStatus ();
 					// New card IDs are stored after the reveal has started, for marking later.
 					OpenCollectPanel (cards.ToList()); StoreNewCards (cards);
-                }
+                } else {
+					Modals.CloseLoading ();
+				}
             });
-		// Sent without waiting for the response, so it reports the deck total from before this
-		// collection.
-		GamePlatform.SubmitScore ("MOST_CARDS_LEADERBOARD_ID", LocalGameData.DeckData.TotalCardsList.Length);
     }
 
 	public void OnClickedFinish (int _cost)
@@ -131,6 +131,8 @@ public class CardCollectViewController : BlacksmithElement
 							SA.Common.Pattern.Singleton<AndroidNotificationManager>.Instance.CancelLocalNotification(localNotifications[i].id, true);
 						}
 					}
+				} else {
+					Modals.CloseLoading ();
 				}
 			});
 	}

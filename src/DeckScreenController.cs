@@ -28,6 +28,7 @@ public class DeckScreenController : DeckScreenElement
     private bool canAllocateCard;
     private float _sViewLocalY;
     private float _sViewOffsetY;
+    private bool deckUpdateFailed;
 
     #endregion
 
@@ -264,12 +265,16 @@ public class DeckScreenController : DeckScreenElement
                    .SetEventAttribute("name", newName);
 
         // The local deck data is replaced only when the backend accepts the change; on error the
-        // label keeps the new name but the stored data does not.
+        // label goes back to the stored name.
         data.Send((response) => 
         {
             if (!response.HasErrors)
             {
                 LocalGameData.DeckData.FromGSData("deck", response.ScriptData);
+            }
+            else
+            {
+                manager.view.UpdateDeckInfos(curDeck);
             }
         });
     }
@@ -400,6 +405,7 @@ public class DeckScreenController : DeckScreenElement
         }
 
         Modals.ShowLoadingPopup();
+        deckUpdateFailed = false;
 
         // Six decks are assumed here; each changed slot sends a request for its deck, so a deck
         // with three changed slots is sent three times.
@@ -420,12 +426,16 @@ public class DeckScreenController : DeckScreenElement
 
         data.Send((response) =>
         {
-            if (!response.HasErrors)
+            if (!response.HasErrors && !deckUpdateFailed)
             {
                 LocalGameData.DeckData.FromGSData("deck", response.ScriptData);
-                // The scene changes only after the selected deck is saved; on error the loading
-                // popup stays open.
+                // The scene changes only after the decks and the selected deck are saved; on error
+                // the loading popup closes and the player stays here to try leaving again.
                 ChangeScene();
+            }
+            else
+            {
+                Modals.CloseLoading();
             }
         });
     }
@@ -437,11 +447,17 @@ public class DeckScreenController : DeckScreenElement
                     .SetEventAttribute("deckIndex", deckIndex)
                     .SetEventAttribute("newCards", LocalGameData.DeckData.Decks[deckIndex].cardsIndex.ToList());
 
+        // After a failed save the local decks are no longer replaced, so they keep the edits that
+        // leaving again sends.
         data.Send((response) =>
         {
-            if (!response.HasErrors)
+            if (!response.HasErrors && !deckUpdateFailed)
             {
                 LocalGameData.DeckData.FromGSData("deck", response.ScriptData);
+            }
+            else
+            {
+                deckUpdateFailed = true;
             }
         });
     }

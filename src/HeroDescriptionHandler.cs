@@ -361,8 +361,9 @@ public class HeroDescriptionHandler : MonoBehaviour
 
                     Close ();
                 } else {
-                    // On error the panel and loading popup stay open.
+                    // On error the panel stays open and the loading popup closes.
                     Debug.Log (x.JSONString);
+                    Modals.CloseLoading ();
                 }
             });
     }

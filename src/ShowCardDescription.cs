@@ -204,8 +204,9 @@ public class ShowCardDescription : MonoBehaviour, IClosable
             }
             else
             {
-                // On error only the reply is logged; the loading popup is not closed on this path.
+                // On error the reply is logged and the loading popup closed; the card stays as it was.
                 Debug.Log(x.JSONString);
+                Modals.CloseLoading();
             }
         }));
     }

@@ -102,7 +102,7 @@ public class BlacksmithTests : GameTest
         Assert.Equal(17, LocalGameData.DeckData.TotalCardsList.Length);
         Assert.Equal(-1, LocalGameData.BlacksmithData.ForgeList[1].BoosterType);
         Assert.Equal(Status.IDLE, m.controller.ForgeObjList[1].CurrentForgeStatus);
-        Assert.Contains((12L, "MOST_CARDS_LEADERBOARD_ID"), Social.ReportedScores);
+        Assert.Contains((17L, "MOST_CARDS_LEADERBOARD_ID"), Social.ReportedScores);
 
         EngineHost.RunSeconds(3);
         var cards = Kit.Get<GameObject[]>(vc, "collectCards");
@@ -176,6 +176,24 @@ public class BlacksmithTests : GameTest
         var particles = UnityEngine.Object.FindObjectsOfType<ParticleSystem>().Where(p => p.name.EndsWith("(Clone)")).ToList();
         Assert.Equal(3, particles.Count);
         Assert.All(particles, p => Assert.Equal(new Vector3(3, 2, 0), p.transform.position));
+    }
+
+    [Fact]
+    public void RefusedCollectAndRushCloseTheLoading()
+    {
+        var m = Open();
+        Forge(1).BaseData["boosterType"] = -1L;
+        Click(m.controller.ForgeObjList[1].ForgeButton);
+        Answer();
+        Assert.False(m.cardCollectVC.IsCollectOpen || Modals.Instance.isPopupOpen);
+
+        Forge(1).BaseData["boosterType"] = 2L;
+        Forge(1).BaseData["boosterPurchaseTime"] = DateTime.UtcNow.ToString("o");
+        Doc("balance").BaseData["diamond"] = 0L;
+        m.cardCollectVC.OnClickedFinish(32);
+        Confirm();
+        Assert.False(Modals.Instance.isPopupOpen);
+        Assert.Equal(0, Doc("balance").GetInt("diamond"));
     }
 
     [Fact]

@@ -117,6 +117,14 @@ public class DeckScreenTests : GameTest
             Click(InGrid(m, id));
         }
         SceneHandler.Instance.CanReturnToArena = true;
+        var allCards = Doc("deck").BaseData["allCards"];
+        Doc("deck").BaseData["allCards"] = new List<object>();
+        m.controller.ExitCheck();
+        Answer();
+        Assert.False(Kit.Get<GameObject>(Modals.Instance, "_loadingPopup").activeSelf);
+        Assert.NotEqual("Gameplay", SceneLoader.levelLoaderScene);
+        Doc("deck").BaseData["allCards"] = allCards;
+        GameSparksServer.Requests.Clear();
         m.controller.ExitCheck();
         Answer();
 
@@ -139,6 +147,14 @@ public class DeckScreenTests : GameTest
         var popup = Modals.Instance.CardDescriptionPopup.GetComponent<ShowCardDescription>();
         Assert.Equal(new[] { "Name1", "200" }, new[] { Label(popup, "cardName"), Label(popup, "upgradeLabel") });
 
+        Doc("balance").BaseData["gold"] = 0L;
+        Click(Kit.Get<UIButton>(popup, "upgradeButton"));
+        Click(Kit.Get<UIButton>(Modals.Instance.currentPopupModal, "posBtn"));
+        Answer();
+        Assert.False(Kit.Get<GameObject>(Modals.Instance, "_loadingPopup").activeSelf);
+        Assert.True(popup.gameObject.activeSelf);
+
+        Doc("balance").BaseData["gold"] = 2500L;
         Click(Kit.Get<UIButton>(popup, "upgradeButton"));
         Click(Kit.Get<UIButton>(Modals.Instance.currentPopupModal, "posBtn"));
         Answer();

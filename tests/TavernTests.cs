@@ -160,6 +160,18 @@ public class TavernTests : GameTest
     }
 
     [Fact]
+    public void RefusedUpgradeClosesTheLoading()
+    {
+        Open();
+        Click(Card(7));
+        Doc("balance").BaseData["gold"] = 0L;
+        Confirm("upgradeButton");
+
+        Assert.False(Kit.Get<GameObject>(Modals.Instance, "_loadingPopup").activeSelf);
+        Assert.Equal(("Level 1", 0L), (Text(panel, "levelLabel"), Doc("heroes").GetGSDataList("levels")[0].GetLong("level")));
+    }
+
+    [Fact]
     public void DetailsShowTheStatsAndTheFirstAttack()
     {
         Open(2);
