@@ -120,6 +120,7 @@ public class CardBoosterViewController : BlacksmithElement
 		IsBoosterOpen = enable;
 		panelCardBooster.SetActive (enable);
 		// Opening or closing the panel always hides the details popup as well.
+		IsBoosterDetailsOpen = false;
 		popupBoosterDetails.SetActive (false);
 	}
 

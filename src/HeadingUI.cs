@@ -110,8 +110,9 @@ public class HeadingUI : MonoBehaviour
         levelLabel.text = playerLevel.ToString ();
 
         // Each level spans five experience points, so the bar shows the remainder within the
-        // current level; level 3 with 12 exp gives 12 - 10 = 2, a fill of 0.4.
-        int filledExperience = playerExp - 5*(playerLevel-1);
+        // current level; level 3 with 12 exp gives 12 - 10 = 2, a fill of 0.4. Level 0 (first play)
+        // shows an empty bar.
+        int filledExperience = playerExp - 5*Mathf.Max(playerLevel-1, 0);
         levelBarSprite.fillAmount = filledExperience / 5f;
     }
 

@@ -235,8 +235,8 @@ public class HeroDescriptionHandler : MonoBehaviour
                     reductionValue = Mathf.Abs(_reduction) + "% ";
                     resistenceTitles [i].text = LocalizationManager.GetKeys (LangKeys.Weakness);
                 } else {
-                    // reductionValue is not cleared here, so this row reuses whatever text an
-                    // earlier row set.
+                    // An immune row shows no percentage.
+                    reductionValue = string.Empty;
                     resistenceTitles [i].text = LocalizationManager.GetKeys (LangKeys.Immune);
                 }
 

@@ -396,10 +396,9 @@ public class MainScreenViewController : MainScreenElement
         {
             for (int i = 0; i < mills.Length; ++i)
             {
-                // The rotation is scaled by deltaTime but applied only every 0.1 s, so each mill
-                // turns in steps of about millSpeed × 0.1 degrees. millSpeed needs at least as
-                // many entries as mills.
-                mills[i].transform.Rotate(Vector3.forward * millSpeed[i] * Time.deltaTime);
+                // The rotation is applied every 0.1 s, so each mill turns in steps of millSpeed ×
+                // 0.1 degrees. millSpeed needs at least as many entries as mills.
+                mills[i].transform.Rotate(Vector3.forward * millSpeed[i] * 0.1f);
             }
             yield return new WaitForSeconds(0.1f);
         }

@@ -45,7 +45,7 @@ public class MatchMakingHandler : MonoBehaviour
     // only used for android, back button handling
     private void Update()
     {
-        if (Input.GetKeyDown(KeyCode.Escape))
+        if (Input.GetKeyDown(KeyCode.Escape) && !Modals.Instance.isPopupOpen)
         {
             OnClickBack();
         }

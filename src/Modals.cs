@@ -227,8 +227,8 @@ public class Modals : Singleton<Modals>
         // Calling with false creates or reuses the store popup but leaves it hidden, without
         // counting it as open.
         if (!_active) {
-            isPopupOpen = false;
             _storePopup.SetActive (false);
+            isPopupOpen = _popupsList.Any (x => x.activeSelf);
         }
     }
 

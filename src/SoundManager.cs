@@ -107,6 +107,7 @@ public class SoundManager : Singleton<SoundManager>
             // During first play, the gameplay scenes keep whatever music was already playing.
             if (!LocalGameData.GeneralData.FirstPlay)
             {
+                musicSource.loop = true;
                 musicSource.clip = matchmakingMusic;
                 musicSource.Play();
             }

@@ -180,7 +180,7 @@ public class TavernTests : GameTest
         var shown = new[] { "hp", "hit", "hitTitle", "speed", "block", "critical" }.Select(x => Text(panel, x));
         Assert.Equal(new[] { "60", "38/24", "Hit (1)", "-", "10% Chance", "5 / 150%" }, shown);
         Assert.Equal(new[] { "Resistence", "Weakness", "Immune" }, Kit.Get<UILabel[]>(panel, "resistenceTitles").Select(x => x.text));
-        Assert.All(Kit.Get<UILabel[]>(panel, "resistenceValues"), x => Assert.Equal("25% NONE", x.text));
+        Assert.Equal(new[] { "25% NONE", "25% NONE", "NONE" }, Kit.Get<UILabel[]>(panel, "resistenceValues").Select(x => x.text));
 
         var h = CachedResources.GetCachedHeroes()[7];
         h.attackDelay = 998;
