@@ -30,7 +30,8 @@ public class PerlinShake : MonoBehaviour
         this.speed = newSpeed;
         this.magnitude = newMagnitude;
 
-        // A new shake restarts from scratch; the interrupted one's starting position is put back first.
+        // A new shake restarts from scratch; the interrupted one's starting position is put back
+        // first.
         if (shaking)
         {
             m_camera.transform.localPosition = originalCamPos;

@@ -92,7 +92,8 @@ public class RewardsHandler : MonoBehaviour
         }
         for (int i = 0; i < 8; i++)
         {
-            // A refresh can change the win count, so the slot first goes back to how the scene set it.
+            // A refresh can change the win count, so the slot first goes back to how the scene set
+            // it.
             rewards[i].GetComponent<UISprite>().spriteName = _slotSpriteNames[i];
             for (int index = 0; index < rewards[i].transform.childCount; index++)
             {

@@ -204,7 +204,8 @@ public class ShowCardDescription : MonoBehaviour, IClosable
             }
             else
             {
-                // On error the reply is logged and the loading popup closed; the card stays as it was.
+                // On error the reply is logged and the loading popup closed; the card stays as it
+                // was.
                 Debug.Log(x.JSONString);
                 Modals.CloseLoading();
             }
