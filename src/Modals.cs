@@ -227,8 +227,7 @@ public class Modals : Singleton<Modals>
         // Calling with false creates or reuses the store popup but leaves it hidden, without
         // counting it as open.
         if (!_active) {
-            _storePopup.SetActive (false);
-            isPopupOpen = _popupsList.Any (x => x.activeSelf);
+            OnClosePopup (_storePopup);
         }
     }
 
