@@ -70,7 +70,7 @@ public class DeckScreenController : DeckScreenElement
     {
         var cardsList = LocalGameData.DeckData.TotalCardsList
     .GroupBy(x => x.CardID)
-    .Select(grp => new bm<int, List<CardData>>(grp.Key, grp.ToList()))
+    .Select(grp => new CardGroup<int, List<CardData>>(grp.Key, grp.ToList()))
     .ToList();
 
         // Waits one frame so the slot widgets report their laid-out width and height before the
@@ -221,7 +221,7 @@ public class DeckScreenController : DeckScreenElement
         // still outside this deck; the others are hidden.
         var cardsList = _list
             .GroupBy(x => x.CardID)
-            .Select(grp => new bm<int, List<DeckCard>>(grp.Key, grp.ToList()))
+            .Select(grp => new CardGroup<int, List<DeckCard>>(grp.Key, grp.ToList()))
             .ToList();
 
         for (int i = 0; i < cardsList.Count; i++)

@@ -90,28 +90,28 @@ namespace Game.Backend.DataModels
             }
             else
             {
-                LogEventRequest fakeRequest = new LogEventRequest()
+                LogEventRequest request = new LogEventRequest()
 					.SetDurable(true)
                     .SetEventKey("DEBIT_CURRENCY");
                 if (currency == Currency.Diamond)
                 {
-                    fakeRequest.SetEventAttribute("diamond", amount);
+                    request.SetEventAttribute("diamond", amount);
 
                 }
                 else if (currency == Currency.Gold)
                 {
-                    fakeRequest.SetEventAttribute("gold", amount);
+                    request.SetEventAttribute("gold", amount);
                 }
-                fakeRequest.Send((y) =>
+                request.Send((response) =>
                 {
-                    if (!y.HasErrors)
+                    if (!response.HasErrors)
                     {
-                        Gold = Convert.ToInt32(y.ScriptData.BaseData["gold"]);
-                        Diamond = Convert.ToInt32(y.ScriptData.BaseData["diamond"]);
+                        Gold = Convert.ToInt32(response.ScriptData.BaseData["gold"]);
+                        Diamond = Convert.ToInt32(response.ScriptData.BaseData["diamond"]);
 
-						HeroExp = Convert.ToInt32(y.ScriptData.BaseData["heroExp"]);
+						HeroExp = Convert.ToInt32(response.ScriptData.BaseData["heroExp"]);
 
-						PlayerExp = Convert.ToInt32(y.ScriptData.BaseData["playerExp"]);
+						PlayerExp = Convert.ToInt32(response.ScriptData.BaseData["playerExp"]);
 
                         if (OnChangeMoney != null)
                         {
@@ -121,7 +121,7 @@ namespace Game.Backend.DataModels
                     else
                     {
 
-                        Debug.Log("<color=red>[ERROR]</color>" + y.JSONString);
+                        Debug.Log("<color=red>[ERROR]</color>" + response.JSONString);
                     }
                 });
 
@@ -153,44 +153,44 @@ namespace Game.Backend.DataModels
             }
             else
             {
-                LogEventRequest fakeRequest = new LogEventRequest()
+                LogEventRequest request = new LogEventRequest()
 					.SetDurable(true)
                     .SetEventKey("GIVE_CURRENCY");
 
                 switch (currency)
                 {
                     case Currency.Gold:
-                        fakeRequest.SetEventAttribute("gold", amount);
+                        request.SetEventAttribute("gold", amount);
                         break;
                     case Currency.Diamond:
-                        fakeRequest.SetEventAttribute("diamond", amount);
+                        request.SetEventAttribute("diamond", amount);
                         break;
                     case Currency.HeroExp:
-                        fakeRequest.SetEventAttribute("heroExp", amount);
+                        request.SetEventAttribute("heroExp", amount);
                         break;
                     default:
                         break;
                 }
-                fakeRequest.Send((z) =>
+                request.Send((response) =>
                 {
 
-                    if (!z.HasErrors)
+                    if (!response.HasErrors)
                     {
-                        if (z.ScriptData.BaseData.ContainsKey("gold"))
+                        if (response.ScriptData.BaseData.ContainsKey("gold"))
                         {
-                            Gold = Convert.ToInt32(z.ScriptData.BaseData["gold"]);
+                            Gold = Convert.ToInt32(response.ScriptData.BaseData["gold"]);
                         }
-                        if (z.ScriptData.BaseData.ContainsKey("diamond"))
+                        if (response.ScriptData.BaseData.ContainsKey("diamond"))
                         {
-                            Diamond = Convert.ToInt32(z.ScriptData.BaseData["diamond"]);
+                            Diamond = Convert.ToInt32(response.ScriptData.BaseData["diamond"]);
                         }
-                        if (z.ScriptData.BaseData.ContainsKey("heroExp"))
+                        if (response.ScriptData.BaseData.ContainsKey("heroExp"))
                         {
-							HeroExp = Convert.ToInt32(z.ScriptData.BaseData["heroExp"]);
+							HeroExp = Convert.ToInt32(response.ScriptData.BaseData["heroExp"]);
 						}
-                        if (z.ScriptData.BaseData.ContainsKey("playerExp"))
+                        if (response.ScriptData.BaseData.ContainsKey("playerExp"))
                         {
-							PlayerExp = Convert.ToInt32(z.ScriptData.BaseData["playerExp"]);
+							PlayerExp = Convert.ToInt32(response.ScriptData.BaseData["playerExp"]);
 						}
 
                         if (OnChangeMoney != null)
@@ -201,7 +201,7 @@ namespace Game.Backend.DataModels
                     else
                     {
 
-                        Debug.Log("<color=red>[ERROR]</color>" + z.JSONString);
+                        Debug.Log("<color=red>[ERROR]</color>" + response.JSONString);
                     }
 
                 });
@@ -216,11 +216,11 @@ namespace Game.Backend.DataModels
 
         public void Refresh()
         {
-            LogEventRequest fakeRequest = new LogEventRequest()
+            LogEventRequest request = new LogEventRequest()
                        .SetEventKey("REQUEST_PLAYER_DATA")
                        .SetEventAttribute("adress", "balance");
 
-            fakeRequest.Send((x) =>
+            request.Send((x) =>
             {
                 if (x.HasErrors)
                 {

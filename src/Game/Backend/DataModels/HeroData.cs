@@ -113,11 +113,11 @@ namespace Game.Backend.DataModels
 
 		public void Refresh()
         {
-            LogEventRequest fakeRequest = new LogEventRequest()
+            LogEventRequest request = new LogEventRequest()
                        .SetEventKey("REQUEST_PLAYER_DATA")
                        .SetEventAttribute("adress", "heroes");
 
-            fakeRequest.Send((x) =>
+            request.Send((x) =>
             {
                 if (x.HasErrors)
                 {

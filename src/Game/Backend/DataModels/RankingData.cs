@@ -10,12 +10,12 @@ namespace Game.Backend.DataModels
         public Int32 Ranking {
             get
             {
-                var num = Stars;
+                var remainingStars = Stars;
                 for (var i = 1; i < this.requiredStars.Length; i++)
                 {
-                    if (num > this.requiredStars[i])
+                    if (remainingStars > this.requiredStars[i])
                     {
-                        num -= this.requiredStars[i];
+                        remainingStars -= this.requiredStars[i];
                     }
                     else
                     {
