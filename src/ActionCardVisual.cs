@@ -55,11 +55,11 @@ public class ActionCardVisual : MonoBehaviour
         cardSprite.spriteName = Card.SpriteName;
         manaLabel.text = Card.apCost.ToString();
 
-        string rank = EnumToSprite.RaritySpriteName(Card.rarity);
-        string wpEnum = EnumToSprite.CardAttackTypeSpriteName(Card.attackType);
+        string rarityName = EnumToSprite.RaritySpriteName(Card.rarity);
+        string attackTypeName = EnumToSprite.CardAttackTypeSpriteName(Card.attackType);
 
-        frameSprite.spriteName = "frame_" + rank;
-        weaponSprite.spriteName = wpEnum + "_" + rank;
+        frameSprite.spriteName = "frame_" + rarityName;
+        weaponSprite.spriteName = attackTypeName + "_" + rarityName;
 
         // In gameplay the passed curLevel is ignored and read from deck data instead.
         if (isGameplay)

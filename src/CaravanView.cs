@@ -126,7 +126,7 @@ public class CaravanView : CaravanElement
     /// Moves the tapped card into the hire container and widens it to the container. It stays there
     /// until ReturnHeroToGrid puts it back.
     /// </summary>
-    public void OpenPurchaseInfo(Transform t, int selectedHero, string atkIconName)
+    public void OpenPurchaseInfo(Transform t, int selectedSlot, string atkIconName)
     {
         heroCard = t;
         panelHire.gameObject.SetActive(true);
@@ -149,7 +149,7 @@ public class CaravanView : CaravanElement
 
         // Must read from the same source CreateHeroesCard used, or the description will not match
         // the card shown.
-        var heroStats = LocalGameData.GeneralData.FirstPlay ? manager.model.LocalHeroesStats[selectedHero] : LocalGameData.CaravanData.caravanSlots[selectedHero].HeroStats;
+        var heroStats = LocalGameData.GeneralData.FirstPlay ? manager.model.LocalHeroesStats[selectedSlot] : LocalGameData.CaravanData.caravanSlots[selectedSlot].HeroStats;
 
         heroDescription.ShowDescription(heroStats, atkIconName, true, false);
     }
@@ -200,15 +200,15 @@ public class CaravanView : CaravanElement
     public void CheckHiredHeroes()
     {
         int unavailableHeroes = 0;
-        bool curHeroSlot = false;
+        bool isSlotActive = false;
 
         for (int i = 0; i < 3; i++)
         {
-            curHeroSlot = LocalGameData.GeneralData.FirstPlay ? manager.model.IsSlotsActive[i] : LocalGameData.CaravanData.caravanSlots[i].isActive;
+            isSlotActive = LocalGameData.GeneralData.FirstPlay ? manager.model.IsSlotsActive[i] : LocalGameData.CaravanData.caravanSlots[i].isActive;
 
-            heroesSlot[i].isEnabled = curHeroSlot;
+            heroesSlot[i].isEnabled = isSlotActive;
 
-            if (curHeroSlot == false)
+            if (isSlotActive == false)
             {
                 // Only saved caravan data can mark a slot as a chest; first-play slots never show
                 // the opened chest sprite.
@@ -344,8 +344,8 @@ public class CaravanView : CaravanElement
         float newScale = 0.1f;
         Vector3 newPos = Vector3.zero;
 
-        Transform pos = heroesSlot[_curClicked].transform;
-        pos.GetChild(0).GetComponentInChildren<UISprite>().spriteName = "baus2"; // opened chest
+        Transform slotTransform = heroesSlot[_curClicked].transform;
+        slotTransform.GetChild(0).GetComponentInChildren<UISprite>().spriteName = "baus2"; // opened chest
         heroesSlot[_curClicked].isEnabled = false;
 
         blockHelper.SetActive(true);
@@ -353,7 +353,7 @@ public class CaravanView : CaravanElement
         for (int i = 0; i < 10; i++)
         {
             coins[i].gameObject.SetActive(true);
-            coins[i].position = pos.position;
+            coins[i].position = slotTransform.position;
 
             //NEW POSITION -----------------
             randomX = Random.Range(-0.2f, 0.2f);
@@ -380,7 +380,7 @@ public class CaravanView : CaravanElement
             if (coinIndex % 1 == 0)
             {
                 newScale = 0.1f - newScale;
-                TweenScale.Begin(pos.gameObject, 0.1f - 0.01f, new Vector3(1.1f - newScale, 1.1f - newScale, 1.1f - newScale));
+                TweenScale.Begin(slotTransform.gameObject, 0.1f - 0.01f, new Vector3(1.1f - newScale, 1.1f - newScale, 1.1f - newScale));
             }
 
             yield return new WaitForSeconds(0.1f);

@@ -79,11 +79,11 @@ public class CardBoosterViewController : BlacksmithElement
     private void Start()
     {
 	    foreach (UIButton button in boosterTypeCloseButtons) {
-		    EventDelegate eventOpenBoosterPanel = new EventDelegate (this, "OpenCloseBoosterPanel");
+		    EventDelegate eventCloseBoosterPanel = new EventDelegate (this, "OpenCloseBoosterPanel");
 		    // NGUI passes this stored value as the method's single bool argument, so these buttons
 		    // close the panel rather than toggle it.
-		    eventOpenBoosterPanel.parameters [0].value = false;
-		    EventDelegate.Set (button.onClick, eventOpenBoosterPanel);
+		    eventCloseBoosterPanel.parameters [0].value = false;
+		    EventDelegate.Set (button.onClick, eventCloseBoosterPanel);
 	    }
 
 	    foreach (UIButton button in boosterDetailsCloseButtons) {

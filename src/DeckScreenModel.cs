@@ -57,16 +57,16 @@ public class DeckScreenModel : DeckScreenElement
 
     private void Start()
     {   
-        var referenceInitialDataDecks = LocalGameData.DeckData.Decks;
-        ReferenceInitialDataDecks = new DeckData.Deck[referenceInitialDataDecks.Length];
+        var storedDecks = LocalGameData.DeckData.Decks;
+        ReferenceInitialDataDecks = new DeckData.Deck[storedDecks.Length];
 
         for (int i = 0; i < ReferenceInitialDataDecks.Length; i++)
         {
             // Ten entries, the deck size; Array.Copy fails if a stored deck has fewer than ten
             // indices.
             var referenceDeckIndexes = new int[10];
-            System.Array.Copy(referenceInitialDataDecks[i].cardsIndex, referenceDeckIndexes, referenceDeckIndexes.Length);
-            ReferenceInitialDataDecks[i] = new DeckData.Deck(referenceInitialDataDecks[i].name, referenceDeckIndexes);
+            System.Array.Copy(storedDecks[i].cardsIndex, referenceDeckIndexes, referenceDeckIndexes.Length);
+            ReferenceInitialDataDecks[i] = new DeckData.Deck(storedDecks[i].name, referenceDeckIndexes);
         }
 
         // Started here so the reference copy exists before any slot can be edited.

@@ -59,13 +59,13 @@ public class HeroCardVisual : MonoBehaviour
     /// <param name="stats">Stats containing all infos of the card, like: rarity, name, sprite.</param>
     public void SetVisuals(HeroStats stats, bool isOwned, int curLevel)
     {
-        string rank = EnumToSprite.RaritySpriteName(stats.rarity);
-        string wpEnum = EnumToSprite.HeroAttackTypeSpriteName(stats.attackType);
+        string rarityName = EnumToSprite.RaritySpriteName(stats.rarity);
+        string attackTypeName = EnumToSprite.HeroAttackTypeSpriteName(stats.attackType);
 
         factionSprite.spriteName = EnumToSprite.FactionSpriteName(stats.faction);
         heroSprite.spriteName = "hero" + stats.heroID;
-        frameSprite.spriteName = "frame_" + rank;
-        atkIconSprite.spriteName = wpEnum + "_" + rank;
+        frameSprite.spriteName = "frame_" + rarityName;
+        atkIconSprite.spriteName = attackTypeName + "_" + rarityName;
 
         UpdateLevel(curLevel);
 

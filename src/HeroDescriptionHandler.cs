@@ -146,13 +146,13 @@ public class HeroDescriptionHandler : MonoBehaviour
             {
                 // Upgrades from stored levels 8, 18 and 28 are paid in diamonds; all others in
                 // gold.
-                bool _hasChanged = curLevel == 8 || curLevel == 18 || curLevel == 28;
-                currentCurrency = _hasChanged ? Currency.Diamond : Currency.Gold;
-                upgradePrice = _hasChanged ? LocalGameData.MetaData.HeroLevels[curLevel].Diamond : LocalGameData.MetaData.HeroLevels[curLevel].Gold;
-                upgradeLabel.color = _hasChanged? currencyColors[0] : currencyColors [1];
+                bool isDiamondUpgrade = curLevel == 8 || curLevel == 18 || curLevel == 28;
+                currentCurrency = isDiamondUpgrade ? Currency.Diamond : Currency.Gold;
+                upgradePrice = isDiamondUpgrade ? LocalGameData.MetaData.HeroLevels[curLevel].Diamond : LocalGameData.MetaData.HeroLevels[curLevel].Gold;
+                upgradeLabel.color = isDiamondUpgrade? currencyColors[0] : currencyColors [1];
                 upgradeLabel.text = upgradePrice.ToString();
-                currencyIcons [0].SetActive (!_hasChanged);
-                currencyIcons [1].SetActive (_hasChanged);
+                currencyIcons [0].SetActive (!isDiamondUpgrade);
+                currencyIcons [1].SetActive (isDiamondUpgrade);
 
                 // The button is enabled only when hero experience covers the experience required
                 // for this level; cost in gold or diamonds is not checked here.

@@ -21,14 +21,14 @@ public class NotificationHandler : Singleton<NotificationHandler>
             // a time.
             manager.CancelAllLocalNotifications();
 
-            const string message = "BATL";
+            const string title = "BATL";
             // The delay is the interval of the booster in that forge, in whole seconds; fractions are
             // truncated.
             int interval = (int) LocalGameData.BlacksmithData.ForgeList[_curForge].BoosterDuration.TotalSeconds;
             int id = IdFactory.NextId;
 
             AndroidNotificationBuilder builder = new AndroidNotificationBuilder(id,
-                message,
+                title,
                 LocalizationManager.GetKeys(LangKeys.NotificationMsg),
                 interval);
             manager.ScheduleLocalNotification(builder);

@@ -86,17 +86,17 @@ public class RankingHandler : MonoBehaviour {
         foreach (var gObj in ranks)
             gObj.SetActive(false);
 
-        int numOfRanks = 9; // sets limit as bolt 5
+        int lastBadgeIndex = 9; // sets limit as bolt 5
         // Ranks 45 to 50 all map to badge 9, which also counts as the last rank for the stars. The
         // ranks array needs at least 10 entries.
-        int currentRank = Mathf.Clamp(Mathf.CeilToInt(rank / 5), 0 ,numOfRanks);
+        int badgeIndex = Mathf.Clamp(Mathf.CeilToInt(rank / 5), 0 ,lastBadgeIndex);
 
-        ranks[currentRank].SetActive(true);
+        ranks[badgeIndex].SetActive(true);
         rankLabel.text = rank.ToString();
 
         RankingStars rankingstars = gameObject.GetComponent<RankingStars>();
         if (rankingstars)
-            rankingstars.ShowStars(starsGroup, diff, starsTier, currentRank >= numOfRanks, hasLostStars);
+            rankingstars.ShowStars(starsGroup, diff, starsTier, badgeIndex >= lastBadgeIndex, hasLostStars);
     }
 
     void DeactivateGameObject()

@@ -35,18 +35,18 @@ public class TutorialCaravanHandler : CaravanElement {
     }
 
     public void ChooseCaravan(int _caravan) {
-        int[] caravans = new int[3];
+        int[] heroIds;
         
         if (_caravan == 0) {
             // Each array holds three hero ids for the three slots; they are indexes into the
             // cached heroes, so each must exist there.
-            caravans = new int[]{27, 999, 29};
+            heroIds = new int[]{27, 999, 29};
         }else {
-            caravans = new int[] { 30, 30, 31 };
+            heroIds = new int[] { 30, 30, 31 };
         }
 
         for (int i = 0; i < 3; i++) {
-            manager.model.LocalHeroesStats[i] = CachedResources.GetCachedHeroes()[caravans[i]];
+            manager.model.LocalHeroesStats[i] = CachedResources.GetCachedHeroes()[heroIds[i]];
         }
         // At first only slot 0 is selectable; CaravanHeroPos opens the others one at a time.
         manager.model.IsSlotsActive = new bool[]{ true, false, false };
