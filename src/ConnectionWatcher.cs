@@ -57,11 +57,11 @@ public class ConnectionWatcher : Photon.MonoBehaviour
             {
                 Destroy(tutorialManager.gameObject);
             }
-            SceneManager.LoadScene("Loading");
+            SceneManager.LoadScene(SceneLoader.sceneLoading);
         }
         else
         {
-            SceneLoader.Load("Loading");
+            SceneLoader.Load(SceneLoader.sceneLoading);
             // Lets the main screen show its intro again after reconnecting.
             MainScreenViewController.canShowIntro = true;
         }

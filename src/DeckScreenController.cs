@@ -468,11 +468,11 @@ public class DeckScreenController : DeckScreenElement
         if (Singleton<SceneHandler>.Instance.CanReturnToArena)
         {
             Singleton<SceneHandler>.Instance.CanReturnToArena = false;
-            SceneLoader.Load("Gameplay");
+            SceneLoader.Load(SceneLoader.sceneGameplay);
         }
         else
         {
-            SceneLoader.Load("MainScreen");
+            SceneLoader.Load(SceneLoader.sceneMainScreen);
         }
     }
 

@@ -128,7 +128,7 @@ public class HeadingUI : MonoBehaviour
         if (btnBackCallback.isValid) {
             btnBackCallback.Execute ();
         } else {
-            SceneLoader.Load ("MainScreen");
+            SceneLoader.Load (SceneLoader.sceneMainScreen);
         }
     }
 

@@ -55,7 +55,7 @@ public class MatchMakingHandler : MonoBehaviour
     // callback to switch view for the selection of cards for every hero
     private void OnClickEditCard()
     {
-        SceneManager.LoadScene("DeckScreen");
+        SceneManager.LoadScene(SceneLoader.sceneDeckScreen);
         // Set after LoadScene so the deck or tavern screen can send the player back to the arena.
         Singleton<SceneHandler>.Instance.CanReturnToArena = true;
     }
@@ -63,7 +63,7 @@ public class MatchMakingHandler : MonoBehaviour
     // callback to switch view for the selection of heroes prior to the battle
     private void OnClickEditTeam()
     {
-        SceneManager.LoadScene("Tavern");
+        SceneManager.LoadScene(SceneLoader.sceneTavern);
         Singleton<SceneHandler>.Instance.CanReturnToArena = true;
     }
 

@@ -25,8 +25,8 @@ public class SceneLoader : Singleton<SceneLoader>
     {
         // "Loading" is never a target: a request for it goes to MainScreen, which the Loading
         // scene then opens via levelLoaderScene.
-        if (sceneName == "Loading")
-            sceneName = "MainScreen";
+        if (sceneName == sceneLoading)
+            sceneName = sceneMainScreen;
 
         levelLoaderScene = sceneName;
         Instance.LoadLevel();
@@ -36,8 +36,8 @@ public class SceneLoader : Singleton<SceneLoader>
     {
         // Avoids reloading Loading when it is already active; the new target is still picked up
         // through levelLoaderScene.
-        if (SceneManager.GetActiveScene() != SceneManager.GetSceneByName("Loading"))
-            SceneManager.LoadScene("Loading");
+        if (SceneManager.GetActiveScene() != SceneManager.GetSceneByName(sceneLoading))
+            SceneManager.LoadScene(sceneLoading);
     }
 
     #endregion

@@ -201,7 +201,7 @@ public class SimpleMatchMaker : MonoBehaviour
     void RestartMatchmakingScreen()
     {
         Debug.Log("RELOADING GAMEPLAY SCENE");
-        SceneManager.LoadScene("Gameplay");
+        SceneManager.LoadScene(SceneLoader.sceneGameplay);
     }
 
     /// <summary>
@@ -279,7 +279,7 @@ public class SimpleMatchMaker : MonoBehaviour
     
     public void OnConnectionFailed()
     {
-        SceneManager.LoadScene("MainScreen");
+        SceneManager.LoadScene(SceneLoader.sceneMainScreen);
     }
 
     IEnumerator TextCountDown()

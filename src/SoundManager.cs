@@ -94,7 +94,7 @@ public class SoundManager : Singleton<SoundManager>
 
     private void OnSceneLoaded(Scene scene, LoadSceneMode mode)
     {
-        if (!scene.name.Equals("Gameplay") && !scene.name.Equals("GameplayTutorial"))
+        if (!scene.name.Equals(SceneLoader.sceneGameplay) && !scene.name.Equals(SceneLoader.sceneGameplayTutorial))
         {
             // Keeps the menu track playing without restarting it across menu scenes.
             if (musicSource.clip != musicMenu || !musicSource.isPlaying)

@@ -170,11 +170,11 @@ public class TavernController : TavernElement
         if (Singleton<SceneHandler>.Instance.CanReturnToArena)
         {
             Singleton<SceneHandler>.Instance.CanReturnToArena = false;
-            SceneLoader.Load("Gameplay");
+            SceneLoader.Load(SceneLoader.sceneGameplay);
         }
         else
         {
-            SceneLoader.Load("MainScreen");
+            SceneLoader.Load(SceneLoader.sceneMainScreen);
         }
     }
 
