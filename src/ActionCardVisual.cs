@@ -108,8 +108,7 @@ public class ActionCardVisual : MonoBehaviour
         {
             if (mParticle == null)
             {
-                var go = NGUITools.AddChild(gameObject, particleLegendary);
-                mParticle = go;
+                mParticle = NGUITools.AddChild(gameObject, particleLegendary);
             }
             else
             {

@@ -70,7 +70,7 @@ public class CardCollectViewController : BlacksmithElement
 	{
 		Modals.ShowLoadingPopup ();
 		if (LocalGameData.GeneralData.FirstPlay) {
-			manager.model.ForgeList [0] = new BlacksmithData.ForgeData (false, -1, System.DateTime.UtcNow, true);
+			manager.model.ForgeList [0] = new BlacksmithData.ForgeData (false, -1, DateTime.UtcNow, true);
             SetForgeIdleStatus ();
 			// On first play the cards come from the model's cardsList instead of the backend.
 			OpenCollectPanel (manager.model.cardsList);
@@ -124,7 +124,7 @@ public class CardCollectViewController : BlacksmithElement
 					// Finishing early goes on to collect right away, which opens the reveal.
 					OnCollectBoosters ();
 
-					System.Collections.Generic.List<LocalNotificationTemplate> localNotifications = SA.Common.Pattern.Singleton<AndroidNotificationManager>.Instance.LoadPendingNotifications(false);
+					List<LocalNotificationTemplate> localNotifications = SA.Common.Pattern.Singleton<AndroidNotificationManager>.Instance.LoadPendingNotifications(false);
 					for(int i = 0; i < localNotifications.Count; i ++) {
 						// Only the pending notification saved for the current forge is cancelled.
 						if (localNotifications[i].id == LocalSaveData.LocalData.ForgeNotificationIDs[manager.controller.CurForge]) {
@@ -227,7 +227,7 @@ public class CardCollectViewController : BlacksmithElement
 		pos.z = -1;
 		int rarity = (int)sender.GetComponentInChildren<ActionCardVisual> ().Card.rarity;
 
-		GameObject particle = Instantiate (collectParticles [rarity], pos, Quaternion.identity) as GameObject;
+		GameObject particle = Instantiate (collectParticles [rarity], pos, Quaternion.identity);
 		Destroy (particle, 2f);
 
 		SoundManager.Instance.PlaySound (cardSounds [rarity], 1f);

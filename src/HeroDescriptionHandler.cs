@@ -207,7 +207,7 @@ public class HeroDescriptionHandler : MonoBehaviour
             int attackBonus = Mathf.FloorToInt(_stats.attackValue * (1f + (curLevel/10f)));
             // Example: base 20 at level 5 gives 30; multiplier 1.5 and modifier 2 give floor(45 +
             // 2) = 47.
-            int finalValue = Mathf.FloorToInt (attackBonus * (float)currentAttack.valueMultiplier + currentAttack.valueModifier);
+            int finalValue = Mathf.FloorToInt (attackBonus * currentAttack.valueMultiplier + currentAttack.valueModifier);
             attacksValues.Append (finalValue.ToString ());
         }
 

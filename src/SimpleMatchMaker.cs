@@ -139,7 +139,7 @@ public class SimpleMatchMaker : MonoBehaviour
 
         popup.gameObject.SetActive(false);
 
-        var alpha = TweenAlpha.Begin(matchmakingPanel, 1f, 0f);
+        TweenAlpha.Begin(matchmakingPanel, 1f, 0f);
 
         // Matches the 1 s TweenAlpha duration, so the panel is hidden only after it has faded out.
         yield return new WaitForSecondsRealtime(1f);

@@ -57,7 +57,7 @@ public class TutorialMainScreenHandler : MonoBehaviour
         
         Init();
         // The popup's callback is Step, so the tutorial goes on only after the player confirms.
-        Modals.ShowTutorialPopup(new System.Action(TutorialManager.Instance.controller.Step), King.Happy, LangKeys.TutorialPart_B1, LangKeys.Ok);
+        Modals.ShowTutorialPopup(TutorialManager.Instance.controller.Step, King.Happy, LangKeys.TutorialPart_B1, LangKeys.Ok);
         MainScreenViewController.canShowIntro = false;
     }
 

@@ -16,8 +16,7 @@ public class TutorialTavernHandler : TavernElement
     }
 
     public Vector3 SurfacePos(int _i) {
-        Vector3 pos = manager.controller.Surfaces[_i].transform.position;
-        return pos;
+        return manager.controller.Surfaces[_i].transform.position;
     }
 
     void DeactivateHand() {

@@ -140,7 +140,7 @@ namespace Game.Backend.DataModels
 
         public Single GetCurrentDeckAverageLevel()
         {
-            return (float)CurrentDeckLevels().DefaultIfEmpty().Average(x => x);
+            return (float)CurrentDeckLevels().DefaultIfEmpty().Average();
         }
 
         public void FromGSData(string key, GSData gsData)

@@ -45,13 +45,13 @@ namespace com.zaltelio.standards
         {
             yield return new WaitForSeconds(0.4f);
             // unlockParticles needs at least three entries; index 0 is never used here.
-            GameObject go = Instantiate(unlockParticles[1], _pos, Quaternion.identity) as GameObject;
+            GameObject go = Instantiate(unlockParticles[1], _pos, Quaternion.identity);
             Destroy(go, 2f);
             yield return new WaitForSeconds(0.1f);
-            GameObject go2 = Instantiate(unlockParticles[1], _pos, Quaternion.identity) as GameObject;
+            GameObject go2 = Instantiate(unlockParticles[1], _pos, Quaternion.identity);
             Destroy(go2, 2f);
             yield return new WaitForSeconds(0.1f);
-            GameObject go3 = Instantiate(unlockParticles[2], _pos, Quaternion.identity) as GameObject;
+            GameObject go3 = Instantiate(unlockParticles[2], _pos, Quaternion.identity);
             Destroy(go3, 2f);
         }
 
